@@ -7,12 +7,6 @@ using System.Windows.Threading;
 using System.Diagnostics;
 using System.Timers;                    // Not the same as System.Threading.Timer;
 using System.Threading;
-using Common;
-using CommonLog;
-using Drivers;
-using Parsers;
-using ToolPanels;
-using iHHS;
 
 namespace iHHSApplication
 {

@@ -12,7 +12,6 @@ using System.Windows;
 using System.Windows.Threading;
 using Microsoft.Win32;
 using Microsoft.Win32.SafeHandles;
-using generic_usb;
 using GenericHid;
 using System.Windows.Controls;
 
@@ -26,6 +25,10 @@ namespace iHHSApplication
 {
     public partial class MainWindow
     {
+        // The shape of Hid.InputReportViaInterruptTransfer.Read, run asynchronously by the report threads.
+        public delegate void ReadInputReportDelegate(SafeFileHandle hidHandle, SafeFileHandle readHandle, SafeFileHandle writeHandle, ref bool myDeviceDetected, ref byte[] readBuffer, ref bool success);
+        public delegate void ReadControlInputReportDelegate(SafeFileHandle hidHandle, SafeFileHandle readHandle, SafeFileHandle writeHandle, ref bool myDeviceDetected, ref byte[] readBuffer, ref bool success);
+
 
 #region IO
         void UpdatePortE(ushort dataValue)

@@ -668,8 +668,8 @@ namespace iHHSApplication
                     // Phase in 0..360 maps to 0..16383, so 360 × 45.50833 = 16383. The mask keeps
                     // the result within 14 bits.
                     dataContext.DDSChannels[chan].Channel_Registers.CPOW0_Reg =
-                                                ((ushort)(ownChannel.Sliders[2].Val * 45.50833333333333)) // Phase
-                                                 & 16383;                                // & ushort
+                                                ((uint)(ownChannel.Sliders[2].Val * 45.50833333333333)) // Phase
+                                                 & 16383;                                // & uint
                 }
                 else
                 {

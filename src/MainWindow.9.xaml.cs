@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Runtime.InteropServices;
+using DDSDeclarations;
 
 
 
@@ -11,6 +12,27 @@ namespace iHHSApplication
 {
     public partial class MainWindow : Window
     {
+        // The board's image transfer message codes, as DDS.cs declares them.
+        private const byte iHHSControlReportID = 0;
+        private const byte iHHSImageReportID = 0;
+        private const int iHHSControlOutputReport_RequestUSB = DDS.SETUP_IMAGE_TRANSFER;
+        private const int iHHSControlOutputReport_USBDownloadHeader = DDS.DOWNLOAD_HEADER;
+        private const int iHHSControlOutputReport_USBDownloadImage = DDS.DOWNLOAD_IMAGE;
+        private const int iHHSControlOutputReport_USBUploadImage = DDS.UPLOAD_IMAGE;
+        private const int iHHSControlOutputReport_Select = DDS.iHHS_OUTPUT_BANK_SELECT;
+        private const int iHHSControlOutputReport_ResetSequence = DDS.RESET_FPGA;
+        private const int iHHSControlInputReport_ReplyMessageACK = DDS.iHHS_IO_ACK;
+        private const int iHHSControlInputReport_ReadCheckSum = DDS.IMAGE_TRANSFER_DONE;
+        private const int iHHSControlInputReport_Status = DDS.SENDING_IMAGE_STATUS;
+        private const int iHHSControlInputReport_Send = DDS.SEND_NEXT_IMAGE_REPORT;
+        private const int iHHSControlInputReport_WriteCheckSum = DDS.RESET_CHECKSUM;
+        private const int iHHSControlInputStatus_MessageOK = DDS.IS_OK;
+        // The image file's header, 4 x 1024 bytes, and the DMA block of PositionToDMABlock.
+        private const long IMAGE_OFFSET0 = 4096;
+        private const long UHHS_IMAGE_LENGTH = 4096;
+        private const long USBTRANSFER_LENGTH_15 = DDS.MAX_DMA_KB_TRANSFER_SIZE * 1024;
+        private const long iHHSIMAGE_BUFFER_LENGTH = DDS.MAX_DMA_KB_TRANSFER_SIZE * 1024;
+
         /// <summary>
         /// Runs one control-channel input report through the transfer state machine. Byte 1 picks
         /// the reply kind (ACK, checksum, status), and usbState picks the next request. Each
