@@ -235,11 +235,8 @@ namespace iHHSApplication
                                                     {
                                                         Array.Clear(iHHSImageOutputReport, 1 + bytesRead, bytesToZero);
                                                     }
-
-                                                    // Only the file branch sends a report. The zero-fill
-                                                    // branch only counts bytes here.
-                                                    success = MyHid.SendOutputReportViaInterruptTransfer(Image_writeHandle, iHHSImageOutputReport);
                                                 }
+                                                success = MyHid.SendOutputReportViaInterruptTransfer(Image_writeHandle, iHHSImageOutputReport);
 
                                                 // Counters go down by what was read. A zero-byte
                                                 // read would leave BytesToDMA unchanged.
@@ -297,8 +294,8 @@ namespace iHHSApplication
 
                                     // The file is placed at the image offset plus bytes already
                                     // handled. In verify mode the reads below line up with the
-                                    // device data. In read mode the output buffer is later
-                                    // overwritten with device data.
+                                    // device data. In read mode the device data is saved from
+                                    // the input buffer.
                                     fileStream[DownloadBankSelector].Position = IMAGE_OFFSET0 + usbBytesMoved;
                                     bytesRead = 0;
                                     if (Image_readHandle != null)
@@ -364,7 +361,7 @@ namespace iHHSApplication
                                                         }
                                                         else if ((saveFileStream[DownloadBankSelector] != null) && !saveFileStream[DownloadBankSelector].SafeFileHandle.IsInvalid)
                                                         {
-                                                            saveFileStream[DownloadBankSelector].Write(iHHSImageOutputReport, 1, iHHSImageOutputReport.Length - 1);
+                                                            saveFileStream[DownloadBankSelector].Write(iHHSImageInputReport, 1, iHHSImageInputReport.Length - 1);
                                                         }
                                                     }
                                                 }
