@@ -43,11 +43,9 @@ namespace GenericHid
         public HIDD_ATTRIBUTES DeviceAttributes;
         public HIDP_CAPS Capabilities;
 
-        private const Int32 HIDP_STATUS_SUCCESS = 0x110000;
-        private const UInt32 WAIT_OBJECT_0 = 0;
         private const Int32 ERROR_IO_PENDING = 997;
         // How long an interrupt read waits for the device.
-        private const UInt32 READ_TIMEOUT_MS = 3000;
+        private const Int32 READ_TIMEOUT_MS = 3000;
 
         [DllImport("hid.dll", SetLastError = true)]
         public static extern void HidD_GetHidGuid(ref Guid HidGuid);
@@ -178,7 +176,7 @@ namespace GenericHid
                             myDeviceDetected = false;
                             return;
                         }
-                        if (!readDone.WaitOne((Int32)READ_TIMEOUT_MS))
+                        if (!readDone.WaitOne(READ_TIMEOUT_MS))
                         {
                             CancelIo(readHandle);
                             readDone.WaitOne();
