@@ -338,10 +338,10 @@ namespace iHHSApplication
                                                         {
                                                             if (inputErrorDetected == false)
                                                             {
-                                                                // The comparison is capped at the bytes read from
-                                                                // the file. A short last read only checks that many
-                                                                // bytes.
-                                                                int compareLength = bytesRead < inputReportSize ? bytesRead : inputReportSize;
+                                                                // The comparison covers the report ID and the bytes
+                                                                // read from the file. A short last read only checks
+                                                                // that many bytes.
+                                                                int compareLength = bytesRead + 1 < inputReportSize ? bytesRead + 1 : inputReportSize;
                                                                 if (memcmp(iHHSImageOutputReport, iHHSImageInputReport, compareLength) != 0)
                                                                 {
                                                                     inputErrorDetected = true;
@@ -428,11 +428,12 @@ namespace iHHSApplication
                                             {
                                                 usbState = usbStateEnum.stateIdle;
 
-                                                // A plain read closes the save file only after the
-                                                // last chunk. A verify leaves it as it is.
+                                                // A plain read closes the save file after the last
+                                                // chunk and lets go of it. A verify has none open.
                                                 if ((saveFileStream[DownloadBankSelector] != null) && !saveFileStream[DownloadBankSelector].SafeFileHandle.IsInvalid)
                                                 {
                                                     saveFileStream[DownloadBankSelector].Close();
+                                                    saveFileStream[DownloadBankSelector] = null;
                                                 }
                                             }
                                         }
@@ -441,6 +442,20 @@ namespace iHHSApplication
                                             // On a mismatch the transfer stops with usbBytesMoved
                                             // at the failing offset.
                                             usbState = usbStateEnum.stateIdle;
+                                        }
+
+                                        // When a verify ends, its result goes to the bank's log box.
+                                        if ((m_Verify == true) && (usbState == usbStateEnum.stateIdle))
+                                        {
+                                            text = inputErrorDetected ? string.Format("\r\n Verify failed at byte {0}", usbBytesMoved) : "\r\n Verify passed";
+                                            if (DownloadBankSelector == 0)
+                                            {
+                                                this.Dispatcher.Invoke((System.Action)(() => { Bank0LogTextBox.AppendText(text); }));
+                                            }
+                                            if (DownloadBankSelector == 1)
+                                            {
+                                                this.Dispatcher.Invoke((System.Action)(() => { Bank1LogTextBox.AppendText(text); }));
+                                            }
                                         }
                                     }
                                     else
@@ -809,6 +824,7 @@ namespace iHHSApplication
                 if (dataContext.iHHSDeviceDetected == true)
                 {
                     BlockAutoStatusRequests = true;
+                    DownloadBankSelector = bank;
                     iHHSControlOutputReport[0] = iHHSControlReportID;
                     iHHSControlOutputReport[1] = iHHSControlOutputReport_RequestUSB;
                     iHHSControlOutputReport[2] = iHHSControlOutputReport_USBUploadImage;
