@@ -117,8 +117,8 @@ namespace iHHSApplication
                         UpdateFrequencyDoubler(dataContext.FrequencyDoublerEnabled, false);
                         dataContext.LinkChannelsEnabled = DAToSerialize.LinkChannelsEnabled;
 
-                        // Only slider values are copied for the range sliders, so their existing
-                        // bindings stay in place. The DAC slider objects below are replaced whole.
+                        // Only slider values are copied for the range and DAC sliders, so their
+                        // existing bindings stay in place.
                         dataContext.minfrequencyslider.Val = DAToSerialize.minfrequencyslider.Val;
                         dataContext.maxfrequencyslider.Val = DAToSerialize.maxfrequencyslider.Val;
 
@@ -129,17 +129,17 @@ namespace iHHSApplication
 
                         dataContext.FR2.Default = DAToSerialize.FR2.Default;
 
-                        dataContext.DACWiper0slider = DAToSerialize.DACWiper0slider;
-                        dataContext.DACWiper1slider = DAToSerialize.DACWiper1slider;
-                        dataContext.DACWiper2slider = DAToSerialize.DACWiper2slider;
-                        dataContext.DACWiper3slider = DAToSerialize.DACWiper3slider;
+                        dataContext.DACWiper0slider.Val = DAToSerialize.DACWiper0slider.Val;
+                        dataContext.DACWiper1slider.Val = DAToSerialize.DACWiper1slider.Val;
+                        dataContext.DACWiper2slider.Val = DAToSerialize.DACWiper2slider.Val;
+                        dataContext.DACWiper3slider.Val = DAToSerialize.DACWiper3slider.Val;
 
-                        dataContext.MCUDAC0Slider = DAToSerialize.MCUDAC0Slider;
+                        dataContext.MCUDAC0Slider.Val = DAToSerialize.MCUDAC0Slider.Val;
 
-                        dataContext.iHHSDACWiper0slider = DAToSerialize.iHHSDACWiper0slider;
-                        dataContext.iHHSDACWiper1slider = DAToSerialize.iHHSDACWiper1slider;
-                        dataContext.iHHSDACWiper2slider = DAToSerialize.iHHSDACWiper2slider;
-                        dataContext.iHHSDACWiper3slider = DAToSerialize.iHHSDACWiper3slider;
+                        dataContext.iHHSDACWiper0slider.Val = DAToSerialize.iHHSDACWiper0slider.Val;
+                        dataContext.iHHSDACWiper1slider.Val = DAToSerialize.iHHSDACWiper1slider.Val;
+                        dataContext.iHHSDACWiper2slider.Val = DAToSerialize.iHHSDACWiper2slider.Val;
+                        dataContext.iHHSDACWiper3slider.Val = DAToSerialize.iHHSDACWiper3slider.Val;
 
                         dataContext.PortD_IO1 = DAToSerialize.PortD_IO1;
                         dataContext.PortD_IO2 = DAToSerialize.PortD_IO2;
