@@ -81,13 +81,12 @@ namespace iHHSApplication
         public bool iSA240DeviceSelected
         {
             // OnPropertyChanged fires before ShowiSA240ADCTab is recomputed, so handlers of this
-            // change still see the old tab value. The tab is recomputed from iSA detection alone;
-            // the value just stored does not enter it.
+            // change still see the old tab value.
             set
             {
                 _iSA240DeviceSelected = value;
                 OnPropertyChanged("iSA240DeviceSelected");
-                ShowiSA240ADCTab = _iSADeviceDetected;
+                ShowiSA240ADCTab = ((_iSADeviceDetected) & (_iSA240DeviceSelected));
             }
             get
             {
@@ -102,9 +101,8 @@ namespace iHHSApplication
             {
                 _iSADeviceDetected = value;
                 OnPropertyChanged("iSADeviceDetected");
-                // Recomputed on every assignment, including the initial false. A later
-                // iSA240DeviceSelected or iHHSDeviceDetected assignment overwrites this result.
-                ShowiSA240ADCTab = _iSADeviceDetected;
+                // Recomputed on every assignment, including the initial false.
+                ShowiSA240ADCTab = ((_iSADeviceDetected) & (_iSA240DeviceSelected));
             }
             get
             {
@@ -119,9 +117,8 @@ namespace iHHSApplication
             {
                 _iHHSDeviceDetected = value;
                 OnPropertyChanged("iHHSDeviceDetected");
-                // This uses a different rule from the other two setters: both iSA detection and
-                // iSA240 selection must be true. The tab shows whatever the last of the three
-                // setters wrote. The non-short-circuit & gives the same result as && here.
+                // All three setters use the same rule: both iSA detection and iSA240 selection
+                // must be true. The non-short-circuit & gives the same result as && here.
                 ShowiSA240ADCTab = ((_iSADeviceDetected) & (_iSA240DeviceSelected));
             }
             get
