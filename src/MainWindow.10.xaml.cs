@@ -302,8 +302,8 @@ namespace iHHSApplication
                     MaxDDSFrequency.ContentStringFormat = "##0.00' MHz'";
                     MinDDSFrequencySlider.IsEnabled = false;
                     MaxDDSFrequencySlider.IsEnabled = false;
-                    dataContext.minfrequencyslider.Max = dataContext.maxfrequencyslider.Max = Math.Ceiling(tempSelectedSomething.MinFrequencyMHz);
-                    dataContext.minfrequencyslider.Min = dataContext.maxfrequencyslider.Min = Math.Floor(tempSelectedSomething.MaxFrequencyMHz);
+                    dataContext.minfrequencyslider.Max = dataContext.maxfrequencyslider.Max = Math.Ceiling(tempSelectedSomething.MaxFrequencyMHz);
+                    dataContext.minfrequencyslider.Min = dataContext.maxfrequencyslider.Min = Math.Floor(tempSelectedSomething.MinFrequencyMHz);
                     if (updateAll)
                     {
                         dataContext.minfrequencyslider.Val = tempSelectedSomething.MinFrequencyMHz;

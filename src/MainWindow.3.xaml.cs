@@ -190,7 +190,8 @@ namespace iHHSApplication
         {
             ushort DataIndex = 7;
 
-            for (; Wiper <= 3; Wiper++)
+            // One data byte per wiper, for NumWipers wipers from Wiper on.
+            for (; Wiper <= 3 && NumWipers > 0; Wiper++, NumWipers--)
             {
                 ushort dataValue = data[DataIndex++];
 
@@ -314,8 +315,6 @@ namespace iHHSApplication
                 string Caption = "Unexpected Exception";
 
                 Dispatcher.Invoke(new Action(() => MessageBox.Show(Message, Caption, MessageBoxButton.OK)));
-                // handle error  
-                throw;
             }
         }
 
@@ -413,7 +412,7 @@ namespace iHHSApplication
                                                 break;
                                             }
                                     }
-                                    success = MyHid.SendOutputReportViaInterruptTransfer(IO_writeHandle, iHHSOutputReport);
+                                    success = MyHid.SendOutputReportViaInterruptTransfer(IO_writeHandle, RefreshReport);
                                     USBResponsesExpected++;
                                 }
                             }
@@ -459,8 +458,6 @@ namespace iHHSApplication
                 string Caption = "Unexpected Exception";
 
                 Dispatcher.Invoke(new Action(() => MessageBox.Show(Message, Caption, MessageBoxButton.OK)));
-                // handle error  
-                throw;
             }
         }
         // Get the Response from Async Read

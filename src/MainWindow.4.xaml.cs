@@ -37,11 +37,12 @@ namespace iHHSApplication
                 if (result == true)
                 {
                     string Filename = ProfileSaveDlg.FileName;
+                    FileStream ProfileFileStream = null;
 
                     // Serialize the object to an Xml String for saving to a file
                     try
                     {
-                        FileStream ProfileFileStream = new FileStream(Filename, FileMode.Create,
+                        ProfileFileStream = new FileStream(Filename, FileMode.Create,
                         FileAccess.ReadWrite);
 
                         // Create a serializer
@@ -66,6 +67,18 @@ namespace iHHSApplication
                         MessageBox.Show("File not found " + Filename, "File Error",
                               MessageBoxButton.OK, MessageBoxImage.Hand);
                     }
+                    catch (Exception ex)
+                    {
+                        DisplayException(Name, ex);
+                    }
+                    finally
+                    {
+                        // A failed write still lets go of the file.
+                        if (ProfileFileStream != null)
+                        {
+                            ProfileFileStream.Close();
+                        }
+                    }
                 }
             }
 
@@ -84,13 +97,14 @@ namespace iHHSApplication
             {
                 ProfileList DAToSerialize;
                 string Filename = ProfileOpenDlg.FileName;
+                FileStream ProfileFileStream = null;
 
                 if (System.IO.File.Exists(Filename))
                 {
                     // Create a serializer
                     try
                     {
-                        FileStream ProfileFileStream = new FileStream(Filename,
+                        ProfileFileStream = new FileStream(Filename,
                             FileMode.Open, FileAccess.Read);
 
                         // Create a serializer
@@ -226,6 +240,18 @@ namespace iHHSApplication
 
                         MessageBox.Show("File not found " + Filename, "File Error",
                               MessageBoxButton.OK, MessageBoxImage.Hand);
+                    }
+                    catch (Exception ex)
+                    {
+                        DisplayException(Name, ex);
+                    }
+                    finally
+                    {
+                        // A file that fails to load is still closed.
+                        if (ProfileFileStream != null)
+                        {
+                            ProfileFileStream.Close();
+                        }
                     }
 
                 }
@@ -717,10 +743,10 @@ namespace iHHSApplication
                 Object SrcObj = e.OriginalSource;
 
                 Slider slider = e.Source as Slider;
-                // Sweep sliders carry whole step counts, so the value is rounded before the common
-                // handler runs.
+                // Sweep sliders carry whole step counts, so the value is rounded and the common
+                // handler gets the rounded value.
                 slider.Value = Math.Round(slider.Value, 0);
-                Slider_ValueChanged(sender, e);
+                Slider_ValueChanged(sender, new RoutedPropertyChangedEventArgs<Double>(e.OldValue, slider.Value));
             }
 
             private void Slider_PreviewMouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
@@ -907,15 +933,15 @@ namespace iHHSApplication
                                 // Differential Frequency Mode checks channel dependent parameters 
                                 int masterChannel = dataContext.Channels[i].masterFrequencyChannel;
 
-                                // Locked channels follow their master's minimum rather than the
-                                // global range, and keep their offset. This is the same rule as in
-                                // Process_SliderChange.
-                                if (dataContext.Channels[masterChannel].Sliders[0].Min != dataContext.Channels[i].Sliders[0].Val)
+                                // Locked channels follow their master's current frequency rather
+                                // than the global range, and keep their offset. This is the same
+                                // rule as in Process_SliderChange.
+                                if (dataContext.Channels[i].Sliders[0].Min != dataContext.Channels[masterChannel].Sliders[0].Val)
                                 {
                                     // This is the Master slider was updated so update the frozen frequency value to the master
-                                    dataContext.Channels[i].Sliders[0].Val = Math.Round(dataContext.Channels[masterChannel].Sliders[0].Min + dataContext.Channels[i].Sliders[20].Val,6);
+                                    dataContext.Channels[i].Sliders[0].Val = Math.Round(dataContext.Channels[masterChannel].Sliders[0].Val + dataContext.Channels[i].Sliders[20].Val,6);
                                     // Update the minimum and maximum
-                                    dataContext.Channels[i].Sliders[0].Min = dataContext.Channels[masterChannel].Sliders[0].Min;
+                                    dataContext.Channels[i].Sliders[0].Min = dataContext.Channels[masterChannel].Sliders[0].Val;
                                     dataContext.Channels[i].Sliders[0].Max = Math.Round( dataContext.Channels[i].Sliders[0].Min + dataContext.Channels[i].Sliders[20].Max,6);
                                 }
 

@@ -591,13 +591,13 @@ namespace iHHSApplication
                 case 1:   // Configuration Profiles
                     // Fill control registers
 
-                    // FR1
-                    uint.TryParse(FR1ActualValuetextBox.Text, NumberStyles.HexNumber, null, out regVal);
-                    dataContext.ControlRegisters.FR1_Reg = regVal;
+                    // FR1. Text that is not hex leaves the register as it was.
+                    if (uint.TryParse(FR1ActualValuetextBox.Text, NumberStyles.HexNumber, null, out regVal))
+                        dataContext.ControlRegisters.FR1_Reg = regVal;
 
                     // FR2
-                    uint.TryParse(FR2ActualValuetextBox.Text, NumberStyles.HexNumber, null, out regVal);
-                    dataContext.ControlRegisters.FR2_Reg = regVal;
+                    if (uint.TryParse(FR2ActualValuetextBox.Text, NumberStyles.HexNumber, null, out regVal))
+                        dataContext.ControlRegisters.FR2_Reg = regVal;
 
                     break;
             }

@@ -97,9 +97,9 @@ namespace iHHSApplication
                 return;
             }
             
-            // A channel that is not available is forced back to independent with no offset range,
-            // whatever the user picked.
-            if(dataContext.Channels[channel].channelAvailable) {
+            // A channel that is not available, or that picks itself to follow, is forced back to
+            // independent with no offset range.
+            if(dataContext.Channels[channel].channelAvailable && c.SelectedIndex != channel) {
                 switch(c.SelectedIndex) {
                     case 0:
                         // The followed channel is marked as a master (5) with range 0. A master

@@ -216,10 +216,10 @@ namespace iHHSApplication
             if (SweepOptionsComboBox != null)
             {
                 SweepOptionsComboBox.IsEnabled = LinearSweepEnable;
-                // Disabling the combo box also forces index 1.
-                // CFRSweepOptionsComboBox_SelectionChanged treats index 1 as sweep mode on.
+                // Disabling the combo box also forces index 0.
+                // CFRSweepOptionsComboBox_SelectionChanged treats index 0 as sweep mode off.
                 if (!LinearSweepEnable)
-                    SweepOptionsComboBox.SelectedIndex = 1;
+                    SweepOptionsComboBox.SelectedIndex = 0;
             }
         }
         /// <summary>

@@ -1061,14 +1061,14 @@ namespace iHHSApplication
             ofn.title = "Open image file";
             ofn.defExt = "txt";
 
-            // This uses the open-file dialog. It opens the chosen file with OpenOrCreate, which
-            // doesn't truncate, so old bytes past the new data are kept.
+            // This uses the open-file dialog. It opens the chosen file with Create, which
+            // truncates it, so no old bytes remain past the new data.
             if (LibWrap.GetOpenFileName(ofn))
             {
                 System.Console.WriteLine("Selected file with full path: {0}", ofn.file);
                 if (saveFileStream[bank] != null)
                     saveFileStream[bank].Close();
-                saveFileStream[bank] = new FileStream(ofn.file, FileMode.OpenOrCreate, FileAccess.Write);
+                saveFileStream[bank] = new FileStream(ofn.file, FileMode.Create, FileAccess.Write);
             }
         }
 
