@@ -1,4 +1,4 @@
-/* MainWindow.xaml.cs
+/* MainWindow.ChannelDifference.cs
  * 	This is used as a mediator between the user interface in the xaml file MainWindow.xaml
  * 	and the complex data structures in the file ProfileList.cs.
  */
