@@ -219,17 +219,17 @@ namespace iHHSApplication
                 //this is necessary to allow the change to iHHS synthesizers prior to refreshing synthesizer selection list
                 return;
             }
-            Synthesizer tempSelectedSomething = dataContext.Synthesizers.ElementAt(SynthesizerComboBox.SelectedIndex);
+            Synthesizer synthesizer = dataContext.Synthesizers.ElementAt(SynthesizerComboBox.SelectedIndex);
             if (updateAll)
             {
                 for (int i = 0; i <= 3; i++)
                 {
-                    Channel tempChannelRef1 = dataContext.Channels[i];
-                    tempChannelRef1.CFRSettings.AFPSelection = 0;
-                    tempChannelRef1.CFRSettings.SweepSelection = 0;
-                    tempChannelRef1.CFRSettings.SweepType = 1;
-                    tempChannelRef1.isLinearSweep = false;
-                    tempChannelRef1.CFRSettings.DacScaleSelection = 3;
+                    Channel channel = dataContext.Channels[i];
+                    channel.CFRSettings.AFPSelection = 0;
+                    channel.CFRSettings.SweepSelection = 0;
+                    channel.CFRSettings.SweepType = 1;
+                    channel.isLinearSweep = false;
+                    channel.CFRSettings.DacScaleSelection = 3;
                 }
             }
             switch (SynthesizerComboBox.SelectedIndex)
@@ -240,8 +240,8 @@ namespace iHHSApplication
                     FrequencyDoublerCheckBox.IsEnabled = true;
                     MaxDDSFrequency.ContentStringFormat = "##0' MHz'";
 
-                    dataContext.Min_Frequency_MHz = tempSelectedSomething.MinFrequencyMHz;
-                    dataContext.Max_Frequency_MHz = tempSelectedSomething.MaxFrequencyMHz;
+                    dataContext.Min_Frequency_MHz = synthesizer.MinFrequencyMHz;
+                    dataContext.Max_Frequency_MHz = synthesizer.MaxFrequencyMHz;
 
                     MinDDSFrequencySlider.IsEnabled = true;
                     MaxDDSFrequencySlider.IsEnabled = true;
@@ -250,8 +250,8 @@ namespace iHHSApplication
                     if (updateAll)
                     {
                         dataContext.FrequencyDoublerEnabled = false;
-                        dataContext.minfrequencyslider.Val = tempSelectedSomething.MinFrequencyMHz;
-                        dataContext.maxfrequencyslider.Val = tempSelectedSomething.MaxFrequencyMHz;
+                        dataContext.minfrequencyslider.Val = synthesizer.MinFrequencyMHz;
+                        dataContext.maxfrequencyslider.Val = synthesizer.MaxFrequencyMHz;
                     }
                     dataContext.SelectedSynthesizer = Synthesizer.Synthesizers.Generic;
                     break;
@@ -275,19 +275,19 @@ namespace iHHSApplication
 
                     FrequencyDoublerCheckBox.IsEnabled = false;
                     dataContext.iSA240DeviceSelected = false;
-                    dataContext.FrequencyDoublerEnabled = tempSelectedSomething.HasFrequencyDoubler;
+                    dataContext.FrequencyDoublerEnabled = synthesizer.HasFrequencyDoubler;
                     MaxDDSFrequency.ContentStringFormat = "##0' MHz'";
-                    dataContext.minfrequencyslider.Min = tempSelectedSomething.MinFrequencyMHz;
-                    dataContext.maxfrequencyslider.Min = tempSelectedSomething.MinFrequencyMHz;
+                    dataContext.minfrequencyslider.Min = synthesizer.MinFrequencyMHz;
+                    dataContext.maxfrequencyslider.Min = synthesizer.MinFrequencyMHz;
                     if (updateAll)
                     {
-                        dataContext.minfrequencyslider.Val = tempSelectedSomething.MinFrequencyMHz;
+                        dataContext.minfrequencyslider.Val = synthesizer.MinFrequencyMHz;
                     }
-                    dataContext.minfrequencyslider.Max = tempSelectedSomething.MaxFrequencyMHz;
-                    dataContext.maxfrequencyslider.Max = tempSelectedSomething.MaxFrequencyMHz;
+                    dataContext.minfrequencyslider.Max = synthesizer.MaxFrequencyMHz;
+                    dataContext.maxfrequencyslider.Max = synthesizer.MaxFrequencyMHz;
                     if (updateAll)
                     {
-                        dataContext.maxfrequencyslider.Val = tempSelectedSomething.MaxFrequencyMHz;
+                        dataContext.maxfrequencyslider.Val = synthesizer.MaxFrequencyMHz;
                     }
                     MinDDSFrequencySlider.IsEnabled = true;
                     MaxDDSFrequencySlider.IsEnabled = true;
@@ -298,25 +298,25 @@ namespace iHHSApplication
                 case 21:
                     FrequencyDoublerCheckBox.IsEnabled = false;
                     dataContext.iSA240DeviceSelected = true;
-                    dataContext.FrequencyDoublerEnabled = tempSelectedSomething.HasFrequencyDoubler;
+                    dataContext.FrequencyDoublerEnabled = synthesizer.HasFrequencyDoubler;
                     MaxDDSFrequency.ContentStringFormat = "##0.00' MHz'";
                     MinDDSFrequencySlider.IsEnabled = false;
                     MaxDDSFrequencySlider.IsEnabled = false;
-                    dataContext.minfrequencyslider.Max = dataContext.maxfrequencyslider.Max = Math.Ceiling(tempSelectedSomething.MaxFrequencyMHz);
-                    dataContext.minfrequencyslider.Min = dataContext.maxfrequencyslider.Min = Math.Floor(tempSelectedSomething.MinFrequencyMHz);
+                    dataContext.minfrequencyslider.Max = dataContext.maxfrequencyslider.Max = Math.Ceiling(synthesizer.MaxFrequencyMHz);
+                    dataContext.minfrequencyslider.Min = dataContext.maxfrequencyslider.Min = Math.Floor(synthesizer.MinFrequencyMHz);
                     if (updateAll)
                     {
-                        dataContext.minfrequencyslider.Val = tempSelectedSomething.MinFrequencyMHz;
-                        dataContext.maxfrequencyslider.Val = tempSelectedSomething.MaxFrequencyMHz;
+                        dataContext.minfrequencyslider.Val = synthesizer.MinFrequencyMHz;
+                        dataContext.maxfrequencyslider.Val = synthesizer.MaxFrequencyMHz;
                     }
                     for (int i = 0; i <= 3; i++)
                     {
-                        Channel tempChannelRef21 = dataContext.Channels[i];
-                        tempChannelRef21.CFRSettings.AFPSelection = 3;
-                        tempChannelRef21.CFRSettings.SweepSelection = 0;
-                        tempChannelRef21.CFRSettings.SweepType = 1;
-                        tempChannelRef21.isLinearSweep = false;
-                        tempChannelRef21.CFRSettings.DacScaleSelection = 3;
+                        Channel channel = dataContext.Channels[i];
+                        channel.CFRSettings.AFPSelection = 3;
+                        channel.CFRSettings.SweepSelection = 0;
+                        channel.CFRSettings.SweepType = 1;
+                        channel.isLinearSweep = false;
+                        channel.CFRSettings.DacScaleSelection = 3;
                     }
                     Show_HideControlWords();
                     dataContext.Channels[0].Sliders[PhaseSliderIndex].Val = 0.0;
@@ -332,25 +332,25 @@ namespace iHHSApplication
                 case 22:
                     FrequencyDoublerCheckBox.IsEnabled = false;
                     dataContext.iSA240DeviceSelected = true;
-                    dataContext.FrequencyDoublerEnabled = tempSelectedSomething.HasFrequencyDoubler;
+                    dataContext.FrequencyDoublerEnabled = synthesizer.HasFrequencyDoubler;
                     MaxDDSFrequency.ContentStringFormat = "##0.00' MHz'";
                     MinDDSFrequencySlider.IsEnabled = false;
                     MaxDDSFrequencySlider.IsEnabled = false;
-                    dataContext.minfrequencyslider.Max = dataContext.maxfrequencyslider.Max = Math.Ceiling(tempSelectedSomething.MaxFrequencyMHz);
-                    dataContext.minfrequencyslider.Min = dataContext.maxfrequencyslider.Min = Math.Floor(tempSelectedSomething.MinFrequencyMHz);
+                    dataContext.minfrequencyslider.Max = dataContext.maxfrequencyslider.Max = Math.Ceiling(synthesizer.MaxFrequencyMHz);
+                    dataContext.minfrequencyslider.Min = dataContext.maxfrequencyslider.Min = Math.Floor(synthesizer.MinFrequencyMHz);
                     if (updateAll)
                     {
-                        dataContext.minfrequencyslider.Val = tempSelectedSomething.MinFrequencyMHz;
-                        dataContext.maxfrequencyslider.Val = tempSelectedSomething.MaxFrequencyMHz;
+                        dataContext.minfrequencyslider.Val = synthesizer.MinFrequencyMHz;
+                        dataContext.maxfrequencyslider.Val = synthesizer.MaxFrequencyMHz;
                     }
                     for (int i = 0; i <= 3; i++)
                     {
-                        Channel tempChannelRef22 = dataContext.Channels[i];
-                        tempChannelRef22.CFRSettings.AFPSelection = 2;
-                        tempChannelRef22.CFRSettings.SweepSelection = 0;
-                        tempChannelRef22.CFRSettings.SweepType = 1;
-                        tempChannelRef22.isLinearSweep = false;
-                        tempChannelRef22.CFRSettings.DacScaleSelection = 3;
+                        Channel channel = dataContext.Channels[i];
+                        channel.CFRSettings.AFPSelection = 2;
+                        channel.CFRSettings.SweepSelection = 0;
+                        channel.CFRSettings.SweepType = 1;
+                        channel.isLinearSweep = false;
+                        channel.CFRSettings.DacScaleSelection = 3;
                     }
                     Show_HideControlWords();
                     if (dataContext.SelectedSynthesizer != Synthesizer.Synthesizers.iSA4060_2)
@@ -384,11 +384,11 @@ namespace iHHSApplication
                 //Reset channel frequency and power values
                 for (int i = 0; i <= 3; i++)
                 {
-                    Channel tempChannelRef3 = dataContext.Channels[i];
+                    Channel channel = dataContext.Channels[i];
 
                     if (SynthesizerComboBox.SelectedIndex != 22)
                     {
-                        tempChannelRef3.Sliders[FrequencySliderIndex].Val = dataContext.minfrequencyslider.Min;
+                        channel.Sliders[FrequencySliderIndex].Val = dataContext.minfrequencyslider.Min;
                     }
                     switch (SynthesizerComboBox.SelectedIndex)
                     {
@@ -398,42 +398,42 @@ namespace iHHSApplication
                         case 20:
                         case 21:
                         case 22:
-                            tempChannelRef3.Sliders[PowerSliderIndex].Val = 100.0;
+                            channel.Sliders[PowerSliderIndex].Val = 100.0;
                             break;
 
                         default:
-                            tempChannelRef3.Sliders[PowerSliderIndex].Val = 0.0;
-                            tempChannelRef3.Sliders[PhaseSliderIndex].Val = 0.0;
-                            tempChannelRef3.Sliders[DelaySliderIndex].Val = 0.0;
+                            channel.Sliders[PowerSliderIndex].Val = 0.0;
+                            channel.Sliders[PhaseSliderIndex].Val = 0.0;
+                            channel.Sliders[DelaySliderIndex].Val = 0.0;
                             break;
 
 
                     }
                     for (int b = FirstModulationSliderIndex; b <= LastModulationSliderIndex; b++)
                     {
-                        tempChannelRef3.Sliders[b].Val = 0.0;
+                        channel.Sliders[b].Val = 0.0;
                     }
                 }
             }
 
-            dataContext.Channels[0].channelAvailable = tempSelectedSomething.Channel0Function == Synthesizer.ChannelFunctions.MainOutput;
-            dataContext.Channels[1].channelAvailable = tempSelectedSomething.Channel1Function == Synthesizer.ChannelFunctions.MainOutput;
-            dataContext.Channels[2].channelAvailable = tempSelectedSomething.Channel2Function == Synthesizer.ChannelFunctions.MainOutput;
-            dataContext.Channels[3].channelAvailable = tempSelectedSomething.Channel3Function == Synthesizer.ChannelFunctions.MainOutput;
+            dataContext.Channels[0].channelAvailable = synthesizer.Channel0Function == Synthesizer.ChannelFunctions.MainOutput;
+            dataContext.Channels[1].channelAvailable = synthesizer.Channel1Function == Synthesizer.ChannelFunctions.MainOutput;
+            dataContext.Channels[2].channelAvailable = synthesizer.Channel2Function == Synthesizer.ChannelFunctions.MainOutput;
+            dataContext.Channels[3].channelAvailable = synthesizer.Channel3Function == Synthesizer.ChannelFunctions.MainOutput;
             int refChan = -1;
-            if (tempSelectedSomething.Channel0Function == Synthesizer.ChannelFunctions.ReferenceOutput)
+            if (synthesizer.Channel0Function == Synthesizer.ChannelFunctions.ReferenceOutput)
             {
                 refChan = 0;
             }
-            if (tempSelectedSomething.Channel1Function == Synthesizer.ChannelFunctions.ReferenceOutput)
+            if (synthesizer.Channel1Function == Synthesizer.ChannelFunctions.ReferenceOutput)
             {
                 refChan = 1;
             }
-            if (tempSelectedSomething.Channel2Function == Synthesizer.ChannelFunctions.ReferenceOutput)
+            if (synthesizer.Channel2Function == Synthesizer.ChannelFunctions.ReferenceOutput)
             {
                 refChan = 2;
             }
-            if (tempSelectedSomething.Channel3Function == Synthesizer.ChannelFunctions.ReferenceOutput)
+            if (synthesizer.Channel3Function == Synthesizer.ChannelFunctions.ReferenceOutput)
             {
                 refChan = 3;
             }
@@ -448,60 +448,60 @@ namespace iHHSApplication
 
             for (int i = 0; i <= 3; i++)
             {
-                Channel tempChannelRef4 = dataContext.Channels[i];
-                tempChannelRef4.channelSelected &= tempChannelRef4.channelAvailable;
+                Channel channel = dataContext.Channels[i];
+                channel.channelSelected &= channel.channelAvailable;
                 int thisChanMain = -1;
                 refChan = -1;
                 switch (i)
                 {
                     case 0:
-                        if (tempSelectedSomething.Channel0Function == Synthesizer.ChannelFunctions.MainOutput)
+                        if (synthesizer.Channel0Function == Synthesizer.ChannelFunctions.MainOutput)
                         {
                             thisChanMain = 0;
                         }
-                        if (tempSelectedSomething.Channel0Function == Synthesizer.ChannelFunctions.ReferenceOutput)
+                        if (synthesizer.Channel0Function == Synthesizer.ChannelFunctions.ReferenceOutput)
                         {
                             refChan = 0;
                         }
                         break;
                     case 1:
-                        if (tempSelectedSomething.Channel1Function == Synthesizer.ChannelFunctions.MainOutput)
+                        if (synthesizer.Channel1Function == Synthesizer.ChannelFunctions.MainOutput)
                         {
                             thisChanMain = 1;
-                            if (tempSelectedSomething.Channel0Function == Synthesizer.ChannelFunctions.ReferenceOutput)
+                            if (synthesizer.Channel0Function == Synthesizer.ChannelFunctions.ReferenceOutput)
                             {
                                 refChan = 0;
                             }
                         }
-                        if (tempSelectedSomething.Channel1Function == Synthesizer.ChannelFunctions.ReferenceOutput)
+                        if (synthesizer.Channel1Function == Synthesizer.ChannelFunctions.ReferenceOutput)
                         {
                             refChan = 1;
                         }
                         break;
                     case 2:
-                        if (tempSelectedSomething.Channel2Function == Synthesizer.ChannelFunctions.MainOutput)
+                        if (synthesizer.Channel2Function == Synthesizer.ChannelFunctions.MainOutput)
                         {
                             thisChanMain = 2;
-                            if (tempSelectedSomething.Channel0Function == Synthesizer.ChannelFunctions.ReferenceOutput)
+                            if (synthesizer.Channel0Function == Synthesizer.ChannelFunctions.ReferenceOutput)
                             {
                                 refChan = 0;
                             }
-                            if (tempSelectedSomething.Channel1Function == Synthesizer.ChannelFunctions.ReferenceOutput)
+                            if (synthesizer.Channel1Function == Synthesizer.ChannelFunctions.ReferenceOutput)
                             {
                                 refChan = 1;
                             }
-                            if (tempSelectedSomething.Channel3Function == Synthesizer.ChannelFunctions.ReferenceOutput)
+                            if (synthesizer.Channel3Function == Synthesizer.ChannelFunctions.ReferenceOutput)
                             {
                                 refChan = 3;
                             }
                         }
                         break;
                     case 3:
-                        if (tempSelectedSomething.Channel3Function == Synthesizer.ChannelFunctions.MainOutput)
+                        if (synthesizer.Channel3Function == Synthesizer.ChannelFunctions.MainOutput)
                         {
                             thisChanMain = 3;
                         }
-                        if (tempSelectedSomething.Channel3Function == Synthesizer.ChannelFunctions.ReferenceOutput)
+                        if (synthesizer.Channel3Function == Synthesizer.ChannelFunctions.ReferenceOutput)
                         {
                             refChan = 3;
                         }
@@ -509,19 +509,19 @@ namespace iHHSApplication
                 }
                 if (thisChanMain == i)
                 {
-                    tempChannelRef4.associatedReferenceChannel = refChan;
+                    channel.associatedReferenceChannel = refChan;
                 }
                 else
                 {
-                    tempChannelRef4.associatedReferenceChannel = -1;
+                    channel.associatedReferenceChannel = -1;
                 }
 
                 if (i == refChan)
                 {
                     if (updateAll)
                     {
-                        tempChannelRef4.Sliders[PowerSliderIndex].Val = 100;
-                        tempChannelRef4.Sliders[PhaseSliderIndex].Val = 0;
+                        channel.Sliders[PowerSliderIndex].Val = 100;
+                        channel.Sliders[PhaseSliderIndex].Val = 0;
                     }
                 }
             }
