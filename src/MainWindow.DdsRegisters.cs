@@ -161,7 +161,7 @@ namespace iHHSApplication
                     else
                         iHHSOutputReport[1] = 32;   // DDS Config
                     iHHSOutputReport[2] = map;      // MapId
-                    int val = 3;
+                    int address = 3;
                     int count = 0;
                     if (!partTwo)
                     {
@@ -173,10 +173,10 @@ namespace iHHSApplication
                     {
                         count = 8;
                         iHHSOutputReport[3] = (byte)(count * 4); // Count Low
-                        val = 17;
+                        address = 17;
                     }
                     iHHSOutputReport[4] = 0;        // Count High
-                    iHHSOutputReport[5] = (byte)val;// Address Low
+                    iHHSOutputReport[5] = (byte)address;// Address Low
                     iHHSOutputReport[6] = 0;        // Addresss High
                     // Byte 6 is replaced by the channel-select mask. Any other channel number
                     // leaves it 0.
@@ -197,94 +197,94 @@ namespace iHHSApplication
                     }
 
                     int index = 7;
-                    uint regToDisplay;
-                    DDS_Channel_Registers Channel =
+                    uint registerValue;
+                    DDS_Channel_Registers registers =
                                             dataContext.DDSChannels[channel].Channel_Registers;
                     for (int i = 0; i < count; i++)
                     {
-                        regToDisplay = 0;
-                        // val is the register address and advances by one per word. Addresses with
-                        // no case send zero.
-                        switch (val)
+                        registerValue = 0;
+                        // The register address advances by one per word. Addresses with no case
+                        // send zero.
+                        switch (address)
                         {
                             default:
-                                regToDisplay = 0;
+                                registerValue = 0;
                                 break;
                             case 3:
-                                regToDisplay = Channel.CFR_Reg;
+                                registerValue = registers.CFR_Reg;
                                 break;
                             case 4:
-                                regToDisplay = Channel.CFTW0_Reg;
+                                registerValue = registers.CFTW0_Reg;
                                 break;
                             case 5:
-                                regToDisplay = Channel.CPOW0_Reg;
+                                registerValue = registers.CPOW0_Reg;
                                 break;
                             case 6:
-                                regToDisplay = Channel.ACR_Reg;
+                                registerValue = registers.ACR_Reg;
                                 break;
                             case 7:
-                                regToDisplay = Channel.LSRR_Reg;
+                                registerValue = registers.LSRR_Reg;
                                 break;
                             case 8:
-                                regToDisplay = Channel.RDW_Reg;
+                                registerValue = registers.RDW_Reg;
                                 break;
                             case 9:
-                                regToDisplay = Channel.FDW_Reg;
+                                registerValue = registers.FDW_Reg;
                                 break;
                             case 10:
-                                regToDisplay = Channel.CW1_Reg;
+                                registerValue = registers.CW1_Reg;
                                 break;
                             case 11:
-                                regToDisplay = Channel.CW2_Reg;
+                                registerValue = registers.CW2_Reg;
                                 break;
                             case 12:
-                                regToDisplay = Channel.CW3_Reg;
+                                registerValue = registers.CW3_Reg;
                                 break;
                             case 13:
-                                regToDisplay = Channel.CW4_Reg;
+                                registerValue = registers.CW4_Reg;
                                 break;
                             case 14:
-                                regToDisplay = Channel.CW5_Reg;
+                                registerValue = registers.CW5_Reg;
                                 break;
                             case 15:
-                                regToDisplay = Channel.CW6_Reg;
+                                registerValue = registers.CW6_Reg;
                                 break;
                             case 16:
-                                regToDisplay = Channel.CW7_Reg;
+                                registerValue = registers.CW7_Reg;
                                 break;
                             case 17:
-                                regToDisplay = Channel.CW8_Reg;
+                                registerValue = registers.CW8_Reg;
                                 break;
                             case 18:
-                                regToDisplay = Channel.CW9_Reg;
+                                registerValue = registers.CW9_Reg;
                                 break;
                             case 19:
-                                regToDisplay = Channel.CW10_Reg;
+                                registerValue = registers.CW10_Reg;
                                 break;
                             case 20:
-                                regToDisplay = Channel.CW11_Reg;
+                                registerValue = registers.CW11_Reg;
                                 break;
                             case 21:
-                                regToDisplay = Channel.CW12_Reg;
+                                registerValue = registers.CW12_Reg;
                                 break;
                             case 22:
-                                regToDisplay = Channel.CW13_Reg;
+                                registerValue = registers.CW13_Reg;
                                 break;
                             case 23:
-                                regToDisplay = Channel.CW14_Reg;
+                                registerValue = registers.CW14_Reg;
                                 break;
                             case 24:
-                                regToDisplay = Channel.CW15_Reg;
+                                registerValue = registers.CW15_Reg;
                                 break;
 
                         }
                         // Each word is packed least significant byte first.
-                        iHHSOutputReport[index++] = (byte)(regToDisplay & 0xFF);
-                        iHHSOutputReport[index++] = (byte)((regToDisplay>>8) & 0xFF);
-                        iHHSOutputReport[index++] = (byte)((regToDisplay >> 16) & 0xFF);
-                        iHHSOutputReport[index++] = (byte)((regToDisplay >> 24) & 0xFF);
+                        iHHSOutputReport[index++] = (byte)(registerValue & 0xFF);
+                        iHHSOutputReport[index++] = (byte)((registerValue>>8) & 0xFF);
+                        iHHSOutputReport[index++] = (byte)((registerValue >> 16) & 0xFF);
+                        iHHSOutputReport[index++] = (byte)((registerValue >> 24) & 0xFF);
 
-                        val++;
+                        address++;
                     }
                     WRITE_IO_REPORT = true;
                 }
@@ -353,91 +353,90 @@ namespace iHHSApplication
         /// </summary>
         private void RestoreDDSValues()
         {
-            uint dummy = dataContext.ControlRegisters.FR1_Reg;
-            FR1ActualValuetextBox.Text = dummy.ToString("X6");
-            ModulationLevelComboBox.SelectedIndex = (int)((dummy >> 8) & 3);
-            RampComboBox.SelectedIndex = (int)((dummy >> 10) & 3);
-            ProfilePinChannelAssignmentsComboBox.SelectedIndex = (int)((dummy >> 12) & 7);
+            uint fr1 = dataContext.ControlRegisters.FR1_Reg;
+            FR1ActualValuetextBox.Text = fr1.ToString("X6");
+            ModulationLevelComboBox.SelectedIndex = (int)((fr1 >> 8) & 3);
+            RampComboBox.SelectedIndex = (int)((fr1 >> 10) & 3);
+            ProfilePinChannelAssignmentsComboBox.SelectedIndex = (int)((fr1 >> 12) & 7);
             // The default shows FR1 with bits 8-15 cleared, the bits taken over by the three combo
             // boxes above.
-            dummy &= 0xFF00FF;
-            FR1DefaultValuetextBox.Text = dummy.ToString("X6");
+            fr1 &= 0xFF00FF;
+            FR1DefaultValuetextBox.Text = fr1.ToString("X6");
 
             FR2ActualValuetextBox.Text = dataContext.ControlRegisters.FR2_Reg.ToString("X4");
             FR2DefaultValuetextBox.Text = dataContext.ControlRegisters.FR2_Reg.ToString("X4");
 
 
-            Channel chanDummy;
+            Channel channel;
             int chan;
             // FR registers are shown first because linearSweepService reads dataContext.FR1 while
             // channels are processed.
             for (chan = 0; chan <= 3; chan++)
             {
-                chanDummy = dataContext.Channels[chan];
-                var chanChanged = chan;
+                channel = dataContext.Channels[chan];
                 uint cfrVal = dataContext.DDSChannels[chan].Channel_Registers.CFR_Reg;
 
 
                 // Keeps only bits outside the UI-controlled fields, matching the mask
                 // calculateCFRvalue clears.
-                chanDummy.CFRSettings.Default = cfrVal & 0x3F38FF;// Clear unchangable bits
+                channel.CFRSettings.Default = cfrVal & 0x3F38FF;// Clear unchangable bits
 
                 // Now the UI elements
-                chanDummy.CFRSettings.AFPSelection = (int)((cfrVal >> 22) & 3);
-                ChangeSliderRange(chanDummy.ID, chanDummy.CFRSettings.AFPSelection, false);   
+                channel.CFRSettings.AFPSelection = (int)((cfrVal >> 22) & 3);
+                ChangeSliderRange(channel.ID, channel.CFRSettings.AFPSelection, false);   
 
                 // Linear sweep if possible
                 bool linearSweepService = ((dataContext.FR1.ModLevelSelection == 0) &&
-                                            (chanDummy.CFRSettings.AFPSelection > 0));
+                                            (channel.CFRSettings.AFPSelection > 0));
 
                 // Undoes the 1/2 swap done in calculateCFRvalue.
                 switch ((cfrVal >> 8) & 3)
                 {
                     default:
                     case 0:
-                        chanDummy.CFRSettings.DacScaleSelection = 0;
+                        channel.CFRSettings.DacScaleSelection = 0;
                         break;
                     case 1:
-                        chanDummy.CFRSettings.DacScaleSelection = 2;
+                        channel.CFRSettings.DacScaleSelection = 2;
                         break;
                     case 2:
-                        chanDummy.CFRSettings.DacScaleSelection = 1;
+                        channel.CFRSettings.DacScaleSelection = 1;
                         break;
                     case 3:
-                        chanDummy.CFRSettings.DacScaleSelection = 3;
+                        channel.CFRSettings.DacScaleSelection = 3;
                         break;
 
                 }
                 
-                chanDummy.CFRSettings.SweepSelection = (int)((cfrVal >> 14) & 1);
-                chanDummy.CFRSettings.SweepType = (int)((cfrVal >> 15) & 1);
-                chanDummy.isLinearSweepEnabled = linearSweepService;
-                chanDummy.isLinearSweep = (chanDummy.CFRSettings.SweepSelection == 1);
-                EnableDisableChannelSweepMode(chanDummy.ID, chanDummy.isLinearSweep);
+                channel.CFRSettings.SweepSelection = (int)((cfrVal >> 14) & 1);
+                channel.CFRSettings.SweepType = (int)((cfrVal >> 15) & 1);
+                channel.isLinearSweepEnabled = linearSweepService;
+                channel.isLinearSweep = (channel.CFRSettings.SweepSelection == 1);
+                EnableDisableChannelSweepMode(channel.ID, channel.isLinearSweep);
 
                 CheckSetACRSliderEnable();
 
                 // The inverse of the write scale: 858993459 / 8589934.59 gives 100.
-                var dummyFreq = (dataContext.DDSChannels[chan].Channel_Registers.CFTW0_Reg) / 8589934.59;
+                var sliderValue = (dataContext.DDSChannels[chan].Channel_Registers.CFTW0_Reg) / 8589934.59;
                 if (dataContext.FrequencyDoublerEnabled)
                 {
-                    dummyFreq *= 2;
+                    sliderValue *= 2;
                 }
-                chanDummy.Sliders[0].Val = dummyFreq;          // Frequency channel 0
+                channel.Sliders[0].Val = sliderValue;          // Frequency channel 0
                 // Both branches compute the same value. The top flag bit 12 is dropped by the
                 // 10-bit mask either way.
                 if ((dataContext.DDSChannels[chan].Channel_Registers.ACR_Reg & 0x1000) == 0x1000)
                 {
-                    dummyFreq = (dataContext.DDSChannels[chan].Channel_Registers.ACR_Reg & 1023) / 10.23;// Amplitude channel 1
+                    sliderValue = (dataContext.DDSChannels[chan].Channel_Registers.ACR_Reg & 1023) / 10.23;// Amplitude channel 1
                 }
                 else
                 {
-                    dummyFreq = (dataContext.DDSChannels[chan].Channel_Registers.ACR_Reg & 1023) / 10.23;// Amplitude channel 1
+                    sliderValue = (dataContext.DDSChannels[chan].Channel_Registers.ACR_Reg & 1023) / 10.23;// Amplitude channel 1
                 }
-                chanDummy.Sliders[1].Val = dummyFreq;
+                channel.Sliders[1].Val = sliderValue;
                 // 16383 / 45.50833 gives 360.
-                dummyFreq = (dataContext.DDSChannels[chan].Channel_Registers.CPOW0_Reg & 0x3FFF)/45.50833333333333;// Phase channel 2
-                chanDummy.Sliders[2].Val = dummyFreq;
+                sliderValue = (dataContext.DDSChannels[chan].Channel_Registers.CPOW0_Reg & 0x3FFF)/45.50833333333333;// Phase channel 2
+                channel.Sliders[2].Val = sliderValue;
 
                 for (var i = 3; i <= 17; i++)
                 {
@@ -490,49 +489,49 @@ namespace iHHSApplication
                             regToDisplay = dataContext.DDSChannels[chan].Channel_Registers.CW15_Reg;
                             break;
                     }
-                    switch (chanDummy.CFRSettings.AFPSelection)
+                    switch (channel.CFRSettings.AFPSelection)
                     {
                         default:
                         case 0:
-                            dummyFreq = 0;
+                            sliderValue = 0;
                             break;
                         case 1:
                             // Reading reverses GenerateDDSValues: amplitude sits in bits 22-31 and
                             // phase in bits 18-31, while frequency uses the whole word.
                             regToDisplay >>= 22;
-                            dummyFreq = regToDisplay / 10.23;
+                            sliderValue = regToDisplay / 10.23;
                             break;
                         case 2:
-                            dummyFreq = regToDisplay / 8589934.59;
+                            sliderValue = regToDisplay / 8589934.59;
                             if (dataContext.FrequencyDoublerEnabled)
                             {
-                                dummyFreq *= 2;
+                                sliderValue *= 2;
                             }
                             break;
                         case 3:
                             regToDisplay >>= 18;
-                            dummyFreq = regToDisplay / 45.50833333333333;
+                            sliderValue = regToDisplay / 45.50833333333333;
                             break;
                     }
-                    chanDummy.Sliders[i].Val = dummyFreq;
+                    channel.Sliders[i].Val = sliderValue;
 
                     // Only the first profile word defines the sweep target. Step counts are
                     // rebuilt from the span between the target and the current value, divided by
                     // the rise and fall deltas.
-                    if ((i == 3) && dataContext.Channels[chanChanged].isLinearSweep)
+                    if ((i == 3) && dataContext.Channels[chan].isLinearSweep)
                     {
                         var sweepLimit = 0.0;
-                        switch (chanDummy.CFRSettings.AFPSelection)
+                        switch (channel.CFRSettings.AFPSelection)
                         {
                             default:
                             case 0:
                                 break;
                             case 1:
-                                sweepLimit = dummyFreq - chanDummy.Sliders[1].Val;
+                                sweepLimit = sliderValue - channel.Sliders[1].Val;
                                 sweepLimit *= 10.23;
                                 break;
                             case 2:
-                                sweepLimit = dummyFreq - chanDummy.Sliders[0].Val;
+                                sweepLimit = sliderValue - channel.Sliders[0].Val;
                                 if (dataContext.FrequencyDoublerEnabled)
                                 {
                                     sweepLimit /= 2;
@@ -540,29 +539,29 @@ namespace iHHSApplication
                                 sweepLimit *= 8589934.59;
                                 break;
                             case 3:
-                                sweepLimit = dummyFreq - chanDummy.Sliders[2].Val;
+                                sweepLimit = sliderValue - channel.Sliders[2].Val;
                                 sweepLimit *= 45.50833333333333;
                                 break;
                         }
 
                         // Calculate Sweep times based upon update clock rate.
-                        chanDummy.SweepUpSteps =
+                        channel.SweepUpSteps =
                             (uint)((sweepLimit / dataContext.DDSChannels[chan].Channel_Registers.RDW_Reg) + 0.5);
-                        chanDummy.SweepDownSteps =
+                        channel.SweepDownSteps =
                             (uint)((sweepLimit / dataContext.DDSChannels[chan].Channel_Registers.FDW_Reg) + 0.5);
                         // A step count is never left at 0, because GenerateDDSValues divides by
                         // it.
-                        if (chanDummy.SweepUpSteps == 0)
+                        if (channel.SweepUpSteps == 0)
                         {
-                            chanDummy.SweepUpSteps = 1;
+                            channel.SweepUpSteps = 1;
                         }
-                        if (chanDummy.SweepDownSteps == 0)
+                        if (channel.SweepDownSteps == 0)
                         {
-                            chanDummy.SweepDownSteps = 1;
+                            channel.SweepDownSteps = 1;
                         }
-                        chanDummy.Sliders[18].Val =
+                        channel.Sliders[18].Val =
                             (byte)dataContext.DDSChannels[chan].Channel_Registers.LSRR_Reg;
-                        chanDummy.Sliders[19].Val =
+                        channel.Sliders[19].Val =
                             (byte)(dataContext.DDSChannels[chan].Channel_Registers.LSRR_Reg >> 8);
                     }
                 }
@@ -604,13 +603,13 @@ namespace iHHSApplication
 
             // Go through the channels
             int chan;
-            Channel chanDummy;
+            Channel sourceChannel;
             for (chan = 0; chan <= 3; chan++)
             {
-                chanDummy = dataContext.Channels[chan];
+                sourceChannel = dataContext.Channels[chan];
                 // ownChannel stays the loop's own channel, so amplitude and phase always come from
-                // it, even when chanDummy was swapped for a reference channel.
-                Channel ownChannel = chanDummy;
+                // it, even when sourceChannel was swapped for a reference channel.
+                Channel ownChannel = sourceChannel;
                 int chanChanged = chan;
 
                 // Do we want to regenerate channel data for another channel?
@@ -621,12 +620,12 @@ namespace iHHSApplication
                     // 1 is checked last, so it wins if it matches both.
                     if (chan == dataContext.Channels[2].associatedReferenceChannel)
                     {
-                        chanDummy = dataContext.Channels[2];
+                        sourceChannel = dataContext.Channels[2];
                         chanChanged = 2;
                     }
                     if (chan == dataContext.Channels[1].associatedReferenceChannel)
                     {
-                        chanDummy = dataContext.Channels[1];
+                        sourceChannel = dataContext.Channels[1];
                         chanChanged = 1;
                     }
                 }
@@ -636,19 +635,19 @@ namespace iHHSApplication
                 // Frequencies - Limit frequencies
                 int afpsel = 0;
 
-                var freqdummy = chanDummy.Sliders[0].Val;// Frequency
+                var frequency = sourceChannel.Sliders[0].Val;// Frequency
 
-                if (freqdummy < dataContext.minfrequencyslider.Val)
+                if (frequency < dataContext.minfrequencyslider.Val)
                 {
-                    freqdummy = dataContext.minfrequencyslider.Val;
+                    frequency = dataContext.minfrequencyslider.Val;
                 }
-                if (freqdummy > dataContext.maxfrequencyslider.Val)
+                if (frequency > dataContext.maxfrequencyslider.Val)
                 {
-                    freqdummy = dataContext.maxfrequencyslider.Val;
+                    frequency = dataContext.maxfrequencyslider.Val;
                 }
                 if (dataContext.FrequencyDoublerEnabled)
                 {
-                    freqdummy /= 2;
+                    frequency /= 2;
                 }
                 // afpsel stays 0 for an unselected channel, so its sweep words and all profile
                 // words are also written as zero further down.
@@ -659,7 +658,7 @@ namespace iHHSApplication
                     // RestoreDDSValues divides by the same factor, so a round trip loses at most
                     // the truncated fraction.
                     dataContext.DDSChannels[chan].Channel_Registers.CFTW0_Reg =
-                                              (uint)(freqdummy * 8589934.59);             // Frequency channel 0
+                                              (uint)(frequency * 8589934.59);             // Frequency channel 0
                     // Amplitude in 0..100 maps to 0..1023, so 100 × 10.23 = 1023. The mask keeps
                     // the result within 10 bits.
                     dataContext.DDSChannels[chan].Channel_Registers.ACR_Reg =
@@ -684,37 +683,37 @@ namespace iHHSApplication
                     // them zero.
                     dataContext.DDSChannels[chan].Channel_Registers.RDW_Reg =
                     dataContext.DDSChannels[chan].Channel_Registers.FDW_Reg = 0;
-                    var incdummy = chanDummy.Sliders[3].Val;// Frequency/Phase/Amp next step
+                    var increment = sourceChannel.Sliders[3].Val;// Frequency/Phase/Amp next step
                     // A zero step count would divide by zero below, so at least one step is used.
-                    if (chanDummy.SweepUpSteps == 0)
+                    if (sourceChannel.SweepUpSteps == 0)
                     {
-                        chanDummy.SweepUpSteps = 1;
+                        sourceChannel.SweepUpSteps = 1;
                     }
-                    if (chanDummy.SweepDownSteps == 0 )
+                    if (sourceChannel.SweepDownSteps == 0 )
                     {
-                        chanDummy.SweepDownSteps = 1;
+                        sourceChannel.SweepDownSteps = 1;
                     }
                     switch (afpsel)
                     {
                         case 1: // Amplitude
-                            incdummy -= chanDummy.Sliders[1].Val;// Next amplitude - current amplitude
-                            if (incdummy > 0)
+                            increment -= sourceChannel.Sliders[1].Val;// Next amplitude - current amplitude
+                            if (increment > 0)
                             {
-                                incdummy *= 10.23;
+                                increment *= 10.23;
                                 // The per-step amplitude delta is capped to the 10-bit range,
                                 // 1023.
-                                uint auxdummy = (uint)(incdummy / chanDummy.SweepUpSteps);
-                                if (auxdummy > 1023)
+                                uint stepIncrement = (uint)(increment / sourceChannel.SweepUpSteps);
+                                if (stepIncrement > 1023)
                                 {
-                                    auxdummy = 1023;
+                                    stepIncrement = 1023;
                                 }
-                                dataContext.DDSChannels[chan].Channel_Registers.RDW_Reg = auxdummy;
-                                auxdummy = (uint)(incdummy / chanDummy.SweepDownSteps);
-                                if (auxdummy > 1023)
+                                dataContext.DDSChannels[chan].Channel_Registers.RDW_Reg = stepIncrement;
+                                stepIncrement = (uint)(increment / sourceChannel.SweepDownSteps);
+                                if (stepIncrement > 1023)
                                 {
-                                    auxdummy = 1023;
+                                    stepIncrement = 1023;
                                 }
-                                dataContext.DDSChannels[chan].Channel_Registers.FDW_Reg = auxdummy;
+                                dataContext.DDSChannels[chan].Channel_Registers.FDW_Reg = stepIncrement;
                             }
 
                             break;
@@ -722,40 +721,40 @@ namespace iHHSApplication
                             if (dataContext.FrequencyDoublerEnabled)
                             {
                                 // The target is halved before subtracting, so both sides of the
-                                // difference are register-scale values. freqdummy was already
+                                // difference are register-scale values. frequency was already
                                 // halved above.
-                                incdummy /= 2;
+                                increment /= 2;
                             }
-                            incdummy -= freqdummy;// Next frequency - current frequency
-                            if (incdummy > 0)
+                            increment -= frequency;// Next frequency - current frequency
+                            if (increment > 0)
                             {
                                 // No cap is applied here, unlike amplitude and phase. The
                                 // frequency delta uses the full 32-bit word.
-                                incdummy *= 8589934.59;
+                                increment *= 8589934.59;
                                 dataContext.DDSChannels[chan].Channel_Registers.RDW_Reg =
-                                    (uint)(incdummy / chanDummy.SweepUpSteps);
+                                    (uint)(increment / sourceChannel.SweepUpSteps);
                                 dataContext.DDSChannels[chan].Channel_Registers.FDW_Reg =
-                                    (uint)(incdummy / chanDummy.SweepDownSteps);
+                                    (uint)(increment / sourceChannel.SweepDownSteps);
                             }
                             break;
                         case 3:// Phase
-                            incdummy -= chanDummy.Sliders[2].Val;// Next Phase - current Phase
-                            if (incdummy > 0)
+                            increment -= sourceChannel.Sliders[2].Val;// Next Phase - current Phase
+                            if (increment > 0)
                             {
-                                incdummy *= 45.50833333333333;
-                                uint auxdummy = (uint)(incdummy / chanDummy.SweepUpSteps);
+                                increment *= 45.50833333333333;
+                                uint stepIncrement = (uint)(increment / sourceChannel.SweepUpSteps);
                                 // The per-step phase delta is capped to the 14-bit range, 16383.
-                                if (auxdummy > 16383)
+                                if (stepIncrement > 16383)
                                 {
-                                    auxdummy = 16383;
+                                    stepIncrement = 16383;
                                 }
-                                dataContext.DDSChannels[chan].Channel_Registers.RDW_Reg = auxdummy;
-                                auxdummy = (uint)(incdummy / chanDummy.SweepDownSteps);
-                                if (auxdummy > 16383)
+                                dataContext.DDSChannels[chan].Channel_Registers.RDW_Reg = stepIncrement;
+                                stepIncrement = (uint)(increment / sourceChannel.SweepDownSteps);
+                                if (stepIncrement > 16383)
                                 {
-                                    auxdummy = 16383;
+                                    stepIncrement = 16383;
                                 }
-                                dataContext.DDSChannels[chan].Channel_Registers.FDW_Reg = auxdummy;
+                                dataContext.DDSChannels[chan].Channel_Registers.FDW_Reg = stepIncrement;
                             }
                             break;
                     }
@@ -763,8 +762,8 @@ namespace iHHSApplication
                     // Slider 19 becomes the high byte and slider 18 the low byte. RestoreDDSValues
                     // splits the register back in the same order.
                     dataContext.DDSChannels[chan].Channel_Registers.LSRR_Reg =
-                            (ushort)((((byte)chanDummy.Sliders[19].Val << 8) +
-                               ((byte)chanDummy.Sliders[18].Val)));
+                            (ushort)((((byte)sourceChannel.Sliders[19].Val << 8) +
+                               ((byte)sourceChannel.Sliders[18].Val)));
                 }
                 else
                 {
@@ -779,11 +778,11 @@ namespace iHHSApplication
                 // Profiles
                 for (var i = 3; i <= 17; i++)
                 {
-                    uint regToDisplay = 0;
+                    uint registerValue = 0;
                     
                     // Hidden profile sliders contribute 0, so profile words beyond the visible
                     // count are written as zero.
-                    var displayValue = chanDummy.Sliders[i].IsVisible ? chanDummy.Sliders[i].Val : 0;
+                    var displayValue = sourceChannel.Sliders[i].IsVisible ? sourceChannel.Sliders[i].Val : 0;
 
                     // Get the register and convert the values to binary
                     switch (afpsel)
@@ -795,8 +794,8 @@ namespace iHHSApplication
                         case 1:
                             // Amplitude profiles use the top 10 bits (22-31). For example, 100 ×
                             // 10.23 = 1023, shifted gives 0xFFC00000.
-                            regToDisplay = (uint)(displayValue * 10.23);
-                            regToDisplay <<= 22;
+                            registerValue = (uint)(displayValue * 10.23);
+                            registerValue <<= 22;
                             break;
                         case 2:
                             // Profile frequencies get the same clamping and halving as the base
@@ -813,62 +812,62 @@ namespace iHHSApplication
                             {
                                 displayValue /= 2;
                             }
-                            regToDisplay = (uint)(displayValue * 8589934.59);
+                            registerValue = (uint)(displayValue * 8589934.59);
                             break;
                         case 3:
                             // Phase profiles use the top 14 bits (18-31). For example, 360 gives
                             // 16383 << 18.
-                            regToDisplay = (uint)(displayValue * 45.50833333333333);
-                            regToDisplay <<= 18;
+                            registerValue = (uint)(displayValue * 45.50833333333333);
+                            registerValue <<= 18;
                             break;
                     }
                     // Depending on register display it
                     switch (i)
                     {
                         case 3:
-                            dataContext.DDSChannels[chan].Channel_Registers.CW1_Reg = regToDisplay;
+                            dataContext.DDSChannels[chan].Channel_Registers.CW1_Reg = registerValue;
                             break;
                         case 4:
-                            dataContext.DDSChannels[chan].Channel_Registers.CW2_Reg = regToDisplay;
+                            dataContext.DDSChannels[chan].Channel_Registers.CW2_Reg = registerValue;
                             break;
                         case 5:
-                            dataContext.DDSChannels[chan].Channel_Registers.CW3_Reg = regToDisplay;
+                            dataContext.DDSChannels[chan].Channel_Registers.CW3_Reg = registerValue;
                             break;
                         case 6:
-                            dataContext.DDSChannels[chan].Channel_Registers.CW4_Reg = regToDisplay;
+                            dataContext.DDSChannels[chan].Channel_Registers.CW4_Reg = registerValue;
                             break;
                         case 7:
-                            dataContext.DDSChannels[chan].Channel_Registers.CW5_Reg = regToDisplay;
+                            dataContext.DDSChannels[chan].Channel_Registers.CW5_Reg = registerValue;
                             break;
                         case 8:
-                            dataContext.DDSChannels[chan].Channel_Registers.CW6_Reg = regToDisplay;
+                            dataContext.DDSChannels[chan].Channel_Registers.CW6_Reg = registerValue;
                             break;
                         case 9:
-                            dataContext.DDSChannels[chan].Channel_Registers.CW7_Reg = regToDisplay;
+                            dataContext.DDSChannels[chan].Channel_Registers.CW7_Reg = registerValue;
                             break;
                         case 10:
-                            dataContext.DDSChannels[chan].Channel_Registers.CW8_Reg = regToDisplay;
+                            dataContext.DDSChannels[chan].Channel_Registers.CW8_Reg = registerValue;
                             break;
                         case 11:
-                            dataContext.DDSChannels[chan].Channel_Registers.CW9_Reg = regToDisplay;
+                            dataContext.DDSChannels[chan].Channel_Registers.CW9_Reg = registerValue;
                             break;
                         case 12:
-                            dataContext.DDSChannels[chan].Channel_Registers.CW10_Reg = regToDisplay;
+                            dataContext.DDSChannels[chan].Channel_Registers.CW10_Reg = registerValue;
                             break;
                         case 13:
-                            dataContext.DDSChannels[chan].Channel_Registers.CW11_Reg = regToDisplay;
+                            dataContext.DDSChannels[chan].Channel_Registers.CW11_Reg = registerValue;
                             break;
                         case 14:
-                            dataContext.DDSChannels[chan].Channel_Registers.CW12_Reg = regToDisplay;
+                            dataContext.DDSChannels[chan].Channel_Registers.CW12_Reg = registerValue;
                             break;
                         case 15:
-                            dataContext.DDSChannels[chan].Channel_Registers.CW13_Reg = regToDisplay;
+                            dataContext.DDSChannels[chan].Channel_Registers.CW13_Reg = registerValue;
                             break;
                         case 16:
-                            dataContext.DDSChannels[chan].Channel_Registers.CW14_Reg = regToDisplay;
+                            dataContext.DDSChannels[chan].Channel_Registers.CW14_Reg = registerValue;
                             break;
                         case 17:
-                            dataContext.DDSChannels[chan].Channel_Registers.CW15_Reg = regToDisplay;
+                            dataContext.DDSChannels[chan].Channel_Registers.CW15_Reg = registerValue;
                             break;
                     }
                 }
