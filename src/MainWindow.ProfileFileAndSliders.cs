@@ -20,9 +20,6 @@ namespace iHHSApplication
 
     public partial class MainWindow : Window
     {
-        #region USB Related
-        #endregion // USB Related
-
         #region File
             private void SaveToFileButton_Click(object sender, RoutedEventArgs e)
             {
@@ -95,7 +92,7 @@ namespace iHHSApplication
             Nullable<bool> result = ProfileOpenDlg.ShowDialog();
             if (result == true)
             {
-                ProfileList DAToSerialize;
+                ProfileList loadedProfile;
                 string Filename = ProfileOpenDlg.FileName;
                 FileStream ProfileFileStream = null;
 
@@ -111,98 +108,98 @@ namespace iHHSApplication
                         DataContractSerializer serializer = new DataContractSerializer(typeof(ProfileList));
 
                         // Create a file stream
-                        System.Xml.XmlReader reader2 = XmlDictionaryReader.CreateTextReader(ProfileFileStream, new XmlDictionaryReaderQuotas());
+                        System.Xml.XmlReader reader = XmlDictionaryReader.CreateTextReader(ProfileFileStream, new XmlDictionaryReaderQuotas());
 
                         // The second argument false skips the check that the root element name
                         // matches the contract.
-                        DAToSerialize = (ProfileList)serializer.ReadObject(reader2, false);
+                        loadedProfile = (ProfileList)serializer.ReadObject(reader, false);
 
                         // Deserialize the object from the stream for setting the data contents
-                        reader2.Close();
+                        reader.Close();
                         ProfileFileStream.Close();
 
-                        dataContext.SynthesizerSelection = DAToSerialize.SynthesizerSelection;
-                        dataContext.Min_Frequency_MHz = DAToSerialize.Min_Frequency_MHz;
-                        dataContext.Max_Frequency_MHz = DAToSerialize.Max_Frequency_MHz;
+                        dataContext.SynthesizerSelection = loadedProfile.SynthesizerSelection;
+                        dataContext.Min_Frequency_MHz = loadedProfile.Min_Frequency_MHz;
+                        dataContext.Max_Frequency_MHz = loadedProfile.Max_Frequency_MHz;
 
-                        dataContext.FrequencyDoublerEnabled = DAToSerialize.FrequencyDoublerEnabled;
+                        dataContext.FrequencyDoublerEnabled = loadedProfile.FrequencyDoublerEnabled;
                         // The doubler state is applied before the sliders are restored, so later
                         // frequency values are encoded with the right doubler setting.
                         UpdateFrequencyDoubler(dataContext.FrequencyDoublerEnabled, false);
-                        dataContext.LinkChannelsEnabled = DAToSerialize.LinkChannelsEnabled;
+                        dataContext.LinkChannelsEnabled = loadedProfile.LinkChannelsEnabled;
 
                         // Only slider values are copied for the range and DAC sliders, so their
                         // existing bindings stay in place.
-                        dataContext.minfrequencyslider.Val = DAToSerialize.minfrequencyslider.Val;
-                        dataContext.maxfrequencyslider.Val = DAToSerialize.maxfrequencyslider.Val;
+                        dataContext.minfrequencyslider.Val = loadedProfile.minfrequencyslider.Val;
+                        dataContext.maxfrequencyslider.Val = loadedProfile.maxfrequencyslider.Val;
 
-                        dataContext.FR1.Default = DAToSerialize.FR1.Default;
-                        dataContext.FR1.ModLevelSelection = DAToSerialize.FR1.ModLevelSelection;
-                        dataContext.FR1.RampSelection = DAToSerialize.FR1.RampSelection;
-                        dataContext.FR1.PinChannelSelection = DAToSerialize.FR1.PinChannelSelection;
+                        dataContext.FR1.Default = loadedProfile.FR1.Default;
+                        dataContext.FR1.ModLevelSelection = loadedProfile.FR1.ModLevelSelection;
+                        dataContext.FR1.RampSelection = loadedProfile.FR1.RampSelection;
+                        dataContext.FR1.PinChannelSelection = loadedProfile.FR1.PinChannelSelection;
 
-                        dataContext.FR2.Default = DAToSerialize.FR2.Default;
+                        dataContext.FR2.Default = loadedProfile.FR2.Default;
 
-                        dataContext.DACWiper0slider.Val = DAToSerialize.DACWiper0slider.Val;
-                        dataContext.DACWiper1slider.Val = DAToSerialize.DACWiper1slider.Val;
-                        dataContext.DACWiper2slider.Val = DAToSerialize.DACWiper2slider.Val;
-                        dataContext.DACWiper3slider.Val = DAToSerialize.DACWiper3slider.Val;
+                        dataContext.DACWiper0slider.Val = loadedProfile.DACWiper0slider.Val;
+                        dataContext.DACWiper1slider.Val = loadedProfile.DACWiper1slider.Val;
+                        dataContext.DACWiper2slider.Val = loadedProfile.DACWiper2slider.Val;
+                        dataContext.DACWiper3slider.Val = loadedProfile.DACWiper3slider.Val;
 
-                        dataContext.MCUDAC0Slider.Val = DAToSerialize.MCUDAC0Slider.Val;
+                        dataContext.MCUDAC0Slider.Val = loadedProfile.MCUDAC0Slider.Val;
 
-                        dataContext.iHHSDACWiper0slider.Val = DAToSerialize.iHHSDACWiper0slider.Val;
-                        dataContext.iHHSDACWiper1slider.Val = DAToSerialize.iHHSDACWiper1slider.Val;
-                        dataContext.iHHSDACWiper2slider.Val = DAToSerialize.iHHSDACWiper2slider.Val;
-                        dataContext.iHHSDACWiper3slider.Val = DAToSerialize.iHHSDACWiper3slider.Val;
+                        dataContext.iHHSDACWiper0slider.Val = loadedProfile.iHHSDACWiper0slider.Val;
+                        dataContext.iHHSDACWiper1slider.Val = loadedProfile.iHHSDACWiper1slider.Val;
+                        dataContext.iHHSDACWiper2slider.Val = loadedProfile.iHHSDACWiper2slider.Val;
+                        dataContext.iHHSDACWiper3slider.Val = loadedProfile.iHHSDACWiper3slider.Val;
 
-                        dataContext.PortD_IO1 = DAToSerialize.PortD_IO1;
-                        dataContext.PortD_IO2 = DAToSerialize.PortD_IO2;
-                        dataContext.PortD_IO3 = DAToSerialize.PortD_IO3;
-                        dataContext.PortD_IO4 = DAToSerialize.PortD_IO4;
+                        dataContext.PortD_IO1 = loadedProfile.PortD_IO1;
+                        dataContext.PortD_IO2 = loadedProfile.PortD_IO2;
+                        dataContext.PortD_IO3 = loadedProfile.PortD_IO3;
+                        dataContext.PortD_IO4 = loadedProfile.PortD_IO4;
 
-                        dataContext.PortE_P0 = DAToSerialize.PortE_P0;
-                        dataContext.PortE_P1 = DAToSerialize.PortE_P1;
-                        dataContext.PortE_P2 = DAToSerialize.PortE_P2;
-                        dataContext.PortE_P3 = DAToSerialize.PortE_P3;
-                        dataContext.PortE_PSel = DAToSerialize.PortE_PSel;
-                        dataContext.Profile_Enable = DAToSerialize.Profile_Enable;
+                        dataContext.PortE_P0 = loadedProfile.PortE_P0;
+                        dataContext.PortE_P1 = loadedProfile.PortE_P1;
+                        dataContext.PortE_P2 = loadedProfile.PortE_P2;
+                        dataContext.PortE_P3 = loadedProfile.PortE_P3;
+                        dataContext.PortE_PSel = loadedProfile.PortE_PSel;
+                        dataContext.Profile_Enable = loadedProfile.Profile_Enable;
 
-                        dataContext.PortC_HRP1 = DAToSerialize.PortC_HRP1;
-                        dataContext.PortC_HRP2 = DAToSerialize.PortC_HRP2;
-                        dataContext.PortC_HRP3 = DAToSerialize.PortC_HRP3;
-                        dataContext.PortC_HRP4 = DAToSerialize.PortC_HRP4;
+                        dataContext.PortC_HRP1 = loadedProfile.PortC_HRP1;
+                        dataContext.PortC_HRP2 = loadedProfile.PortC_HRP2;
+                        dataContext.PortC_HRP3 = loadedProfile.PortC_HRP3;
+                        dataContext.PortC_HRP4 = loadedProfile.PortC_HRP4;
 
-                        dataContext.PortC_INT_TRI = DAToSerialize.PortC_INT_TRI;
+                        dataContext.PortC_INT_TRI = loadedProfile.PortC_INT_TRI;
 
-                        dataContext.PortF_G_BIAS = DAToSerialize.PortF_G_BIAS;
-                        dataContext.PortF_EXT_EN = DAToSerialize.PortF_EXT_EN;
-                        dataContext.PortF_MdMX0 = DAToSerialize.PortF_MdMX0;
-                        dataContext.PortF_MdMX1 = DAToSerialize.PortF_MdMX1;
-                        dataContext.PortF_ACR4 = DAToSerialize.PortF_ACR4;
-                        dataContext.PortF_ACR5 = DAToSerialize.PortF_ACR5;
-                        dataContext.PortF_ACR6 = DAToSerialize.PortF_ACR6;
-                        dataContext.PortF_ACR7 = DAToSerialize.PortF_ACR7;
+                        dataContext.PortF_G_BIAS = loadedProfile.PortF_G_BIAS;
+                        dataContext.PortF_EXT_EN = loadedProfile.PortF_EXT_EN;
+                        dataContext.PortF_MdMX0 = loadedProfile.PortF_MdMX0;
+                        dataContext.PortF_MdMX1 = loadedProfile.PortF_MdMX1;
+                        dataContext.PortF_ACR4 = loadedProfile.PortF_ACR4;
+                        dataContext.PortF_ACR5 = loadedProfile.PortF_ACR5;
+                        dataContext.PortF_ACR6 = loadedProfile.PortF_ACR6;
+                        dataContext.PortF_ACR7 = loadedProfile.PortF_ACR7;
 
-                        dataContext.PortG_DIO0 = DAToSerialize.PortG_DIO0;
-                        dataContext.PortG_DIO1 = DAToSerialize.PortG_DIO1;
-                        dataContext.PortG_DIO2 = DAToSerialize.PortG_DIO2;
-                        dataContext.PortG_DIO3 = DAToSerialize.PortG_DIO3;
-                        dataContext.PortG_DIO4 = DAToSerialize.PortG_DIO4;
-                        dataContext.PortG_DIO5 = DAToSerialize.PortG_DIO5;
-                        dataContext.PortG_DIO6 = DAToSerialize.PortG_DIO6;
-                        dataContext.PortG_DIO7 = DAToSerialize.PortG_DIO7;
+                        dataContext.PortG_DIO0 = loadedProfile.PortG_DIO0;
+                        dataContext.PortG_DIO1 = loadedProfile.PortG_DIO1;
+                        dataContext.PortG_DIO2 = loadedProfile.PortG_DIO2;
+                        dataContext.PortG_DIO3 = loadedProfile.PortG_DIO3;
+                        dataContext.PortG_DIO4 = loadedProfile.PortG_DIO4;
+                        dataContext.PortG_DIO5 = loadedProfile.PortG_DIO5;
+                        dataContext.PortG_DIO6 = loadedProfile.PortG_DIO6;
+                        dataContext.PortG_DIO7 = loadedProfile.PortG_DIO7;
 
-                        dataContext.ReferenceOutputEnabled = DAToSerialize.ReferenceOutputEnabled;
+                        dataContext.ReferenceOutputEnabled = loadedProfile.ReferenceOutputEnabled;
 
 
                         // Update Data Context for Channels
                         for (int i = 0; i < 4; i++)
                         {
                             Channel NewChannel = dataContext.Channels[i];
-                            Channel OldChannel = DAToSerialize.Channels[i];
+                            Channel OldChannel = loadedProfile.Channels[i];
                             NewChannel.channelSelected = OldChannel.channelSelected;
 
-                            for (int ii = 0; ii < 21; ii++)
+                            for (int ii = 0; ii < (int)Channel.SliderEnum.NumberOfSliders; ii++)
                             {
                                 NewChannel.Sliders[ii].Val = OldChannel.Sliders[ii].Val;
                             }
@@ -291,7 +288,7 @@ namespace iHHSApplication
                         if (dataContext.FrequencyDoublerEnabled)
                             data = data >> 1;
 
-                        dataContext.DDSChannels[channel].Channel_Registers.CFTW0_Reg = (uint)data;
+                        dataContext.DDSChannels[channel].Channel_Registers.CFTW0_Reg = data;
 
                         iHHSOutputReport[5] = 0x04;     // Frequency command
                     }
@@ -314,7 +311,7 @@ namespace iHHSApplication
                         if (!dataContext.Channels[channel].isLinearSweep)
                             data = data | 0x1000;
 
-                        dataContext.DDSChannels[channel].Channel_Registers.ACR_Reg = (uint)data;
+                        dataContext.DDSChannels[channel].Channel_Registers.ACR_Reg = data;
 
                         iHHSOutputReport[5] = 0x06;     // Amp command
                     }
@@ -372,73 +369,73 @@ namespace iHHSApplication
 
                         // Holds the command byte. CW1..CW15 map in order to 0x0A..0x18, so the
                         // enum order of CW1..CW15 must stay contiguous for the range test above.
-                        UInt32 dummy = 0x0A;
+                        UInt32 registerAddress = 0x0A;
 
                         switch (sliderNumber)
                         {
                             case Channel.SliderEnum.CW1:
                                 dataContext.DDSChannels[channel].Channel_Registers.CW1_Reg = data;
-                                dummy = 0x0A;
+                                registerAddress = 0x0A;
                                 break;
                             case Channel.SliderEnum.CW2:
                                 dataContext.DDSChannels[channel].Channel_Registers.CW2_Reg = data;
-                                dummy = 0x0B;
+                                registerAddress = 0x0B;
                                 break;
                             case Channel.SliderEnum.CW3:
-                                dummy = 0x0C;
+                                registerAddress = 0x0C;
                                 dataContext.DDSChannels[channel].Channel_Registers.CW3_Reg = data;
                                 break;
                             case Channel.SliderEnum.CW4:
                                 dataContext.DDSChannels[channel].Channel_Registers.CW4_Reg = data;
-                                dummy = 0x0D;
+                                registerAddress = 0x0D;
                                 break;
                             case Channel.SliderEnum.CW5:
                                 dataContext.DDSChannels[channel].Channel_Registers.CW5_Reg = data;
-                                dummy = 0x0E;
+                                registerAddress = 0x0E;
                                 break;
                             case Channel.SliderEnum.CW6:
                                 dataContext.DDSChannels[channel].Channel_Registers.CW6_Reg = data;
-                                dummy = 0x0F;
+                                registerAddress = 0x0F;
                                 break;
                             case Channel.SliderEnum.CW7:
                                 dataContext.DDSChannels[channel].Channel_Registers.CW7_Reg = data;
-                                dummy = 0x10;
+                                registerAddress = 0x10;
                                 break;
                             case Channel.SliderEnum.CW8:
                                 dataContext.DDSChannels[channel].Channel_Registers.CW8_Reg = data;
-                                dummy = 0x11;
+                                registerAddress = 0x11;
                                 break;
                             case Channel.SliderEnum.CW9:
                                 dataContext.DDSChannels[channel].Channel_Registers.CW9_Reg = data;
-                                dummy = 0x12;
+                                registerAddress = 0x12;
                                 break;
                             case Channel.SliderEnum.CW10:
                                 dataContext.DDSChannels[channel].Channel_Registers.CW10_Reg = data;
-                                dummy = 0x13;
+                                registerAddress = 0x13;
                                 break;
                             case Channel.SliderEnum.CW11:
                                 dataContext.DDSChannels[channel].Channel_Registers.CW11_Reg = data;
-                                dummy = 0x14;
+                                registerAddress = 0x14;
                                 break;
                             case Channel.SliderEnum.CW12:
                                 dataContext.DDSChannels[channel].Channel_Registers.CW12_Reg = data;
-                                dummy = 0x15;
+                                registerAddress = 0x15;
                                 break;
                             case Channel.SliderEnum.CW13:
                                 dataContext.DDSChannels[channel].Channel_Registers.CW13_Reg = data;
-                                dummy = 0x16;
+                                registerAddress = 0x16;
                                 break;
                             case Channel.SliderEnum.CW14:
                                 dataContext.DDSChannels[channel].Channel_Registers.CW14_Reg = data;
-                                dummy = 0x17;
+                                registerAddress = 0x17;
                                 break;
                             case Channel.SliderEnum.CW15:
                                 dataContext.DDSChannels[channel].Channel_Registers.CW15_Reg = data;
-                                dummy = 0x18;
+                                registerAddress = 0x18;
                                 break;
                         }
 
-                        iHHSOutputReport[5] = (byte)dummy;     // command
+                        iHHSOutputReport[5] = (byte)registerAddress;     // command
                     }
                     else if (sliderNumber == Channel.SliderEnum.FSRR)
                     {
@@ -493,13 +490,10 @@ namespace iHHSApplication
                     }
 
                     // The 32-bit parameter is copied little-endian into bytes 7..10 of the report.
-                    UInt32 tempData = 0;
-                    // Copy 32-bit Parameter to HID Report
-                    tempData = data;
-                    iHHSOutputReport[dataOffset++] = (Byte)(tempData & 0xFF);
-                    iHHSOutputReport[dataOffset++] = (Byte)((tempData >> 8) & 0xFF);
-                    iHHSOutputReport[dataOffset++] = (Byte)((tempData >> 16) & 0xFF);
-                    iHHSOutputReport[dataOffset++] = (Byte)((tempData >> 24) & 0xFF);
+                    iHHSOutputReport[dataOffset++] = (Byte)(data & 0xFF);
+                    iHHSOutputReport[dataOffset++] = (Byte)((data >> 8) & 0xFF);
+                    iHHSOutputReport[dataOffset++] = (Byte)((data >> 16) & 0xFF);
+                    iHHSOutputReport[dataOffset++] = (Byte)((data >> 24) & 0xFF);
 
                     // The report is only flagged for sending when a device is present. The
                     // register cache above is updated either way.
@@ -525,7 +519,6 @@ namespace iHHSApplication
             private void Slider_DragCompleted(object sender, DragCompletedEventArgs e)
             {
                 var senderSlider = (Slider)sender;
-                var dataSlider = senderSlider.DataContext;
 
                 processSliderDataChanged = true;
                 // The drag flag is cleared before the final value is processed; otherwise
@@ -740,8 +733,6 @@ namespace iHHSApplication
 
             private void SweepSlider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<Double> e)
             {
-                Object SrcObj = e.OriginalSource;
-
                 Slider slider = e.Source as Slider;
                 // Sweep sliders carry whole step counts, so the value is rounded and the common
                 // handler gets the rounded value.
@@ -751,7 +742,6 @@ namespace iHHSApplication
 
             private void Slider_PreviewMouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
             {
-                Object SrcObj = e.Source;
                 processSliderDataChanged = true;
 
             }
@@ -834,7 +824,6 @@ namespace iHHSApplication
 
                 DependencyObject SrcObjParent = VisualTreeDumper.FindClosestVisualAncestor(SrcObj);
                 var parent = Utils.GetParent(SrcObjParent);
-                var templateParent = Utils.GetTemplatedParent(SrcObjParent);
                 
                 if (parent != null)
                 {
@@ -966,9 +955,6 @@ namespace iHHSApplication
         #region DataTemplate
             private void DataTemplateFindElement(object sender, RoutedEventArgs e)
             {
- 
-                Object SrcObj = e.OriginalSource;
-
                 // Finds the template's text block inside the current tab's content presenter. A
                 // missing tab, presenter or template is skipped silently.
                 TabItem tb = (TabItem)ChannelTabControl.ItemContainerGenerator.ContainerFromItem(ChannelTabControl.Items.CurrentItem);

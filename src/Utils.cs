@@ -33,11 +33,5 @@ namespace iHHSApplication
             DependencyObject parent = (obj is Visual) ? VisualTreeHelper.GetParent(obj) : null;
             return parent ?? LogicalTreeHelper.GetParent(obj);
         }
-
-        public static DependencyObject GetTemplatedParent(DependencyObject obj)
-        {
-            FrameworkElement element = obj as FrameworkElement;
-            return element != null ? element.TemplatedParent : null;
-        }
     }
 }
