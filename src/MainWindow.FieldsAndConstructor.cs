@@ -106,7 +106,7 @@ namespace iHHSApplication
         private byte[] iHHSImageOutputReport;     //A report to the devices
 
         private byte[] RefreshReport;
-        private uint Device = (uint)(0);
+        private uint Device = 0;
         #endregion DeviceManagement
 
 

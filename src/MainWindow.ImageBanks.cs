@@ -450,11 +450,11 @@ namespace iHHSApplication
                                             text = inputErrorDetected ? string.Format("\r\n Verify failed at byte {0}", usbBytesMoved) : "\r\n Verify passed";
                                             if (DownloadBankSelector == 0)
                                             {
-                                                this.Dispatcher.Invoke((System.Action)(() => { Bank0LogTextBox.AppendText(text); }));
+                                                this.Dispatcher.Invoke(new Action(() => { Bank0LogTextBox.AppendText(text); }));
                                             }
                                             if (DownloadBankSelector == 1)
                                             {
-                                                this.Dispatcher.Invoke((System.Action)(() => { Bank1LogTextBox.AppendText(text); }));
+                                                this.Dispatcher.Invoke(new Action(() => { Bank1LogTextBox.AppendText(text); }));
                                             }
                                         }
                                     }
@@ -642,15 +642,15 @@ namespace iHHSApplication
                         {
                             // These handlers can run off the UI thread, so the buttons are changed
                             // through the Dispatcher.
-                            this.Dispatcher.Invoke((System.Action)(() => { RunBank0Button.IsEnabled = enableButton; }));
-                            this.Dispatcher.Invoke((System.Action)(() => { SendBank0Button.IsEnabled = true; }));
-                            this.Dispatcher.Invoke((System.Action)(() => { BrowseBank0FileButton.IsEnabled = true; }));
+                            this.Dispatcher.Invoke(new Action(() => { RunBank0Button.IsEnabled = enableButton; }));
+                            this.Dispatcher.Invoke(new Action(() => { SendBank0Button.IsEnabled = true; }));
+                            this.Dispatcher.Invoke(new Action(() => { BrowseBank0FileButton.IsEnabled = true; }));
                         }
                         if (DownloadBankSelector == 1)
                         {
-                            this.Dispatcher.Invoke((System.Action)(() => { RunBank1Button.IsEnabled = enableButton; }));
-                            this.Dispatcher.Invoke((System.Action)(() => { SendBank1Button.IsEnabled = true; }));
-                            this.Dispatcher.Invoke((System.Action)(() => { BrowseBank1FileButton.IsEnabled = true; }));
+                            this.Dispatcher.Invoke(new Action(() => { RunBank1Button.IsEnabled = enableButton; }));
+                            this.Dispatcher.Invoke(new Action(() => { SendBank1Button.IsEnabled = true; }));
+                            this.Dispatcher.Invoke(new Action(() => { BrowseBank1FileButton.IsEnabled = true; }));
                         }
                     }
                     break;
@@ -660,25 +660,25 @@ namespace iHHSApplication
                     // Update status from here
                     ushort startAddress = (ushort)((inputReportBuffer[3] << 0) + (inputReportBuffer[2] << 8));
                     text = string.Format("{0} ('{1}')", startAddress, (char)startAddress);
-                    this.Dispatcher.Invoke((System.Action)(() => { ImageInProgressValueTextBox.Text = text; }));
+                    this.Dispatcher.Invoke(new Action(() => { ImageInProgressValueTextBox.Text = text; }));
 
                     ushort repeats = (ushort)((inputReportBuffer[57] << 0) + (inputReportBuffer[56] << 8));
                     text = string.Format("{0}", repeats);
-                    this.Dispatcher.Invoke((System.Action)(() => { RepeatsValueTextBox.Text = text; }));
+                    this.Dispatcher.Invoke(new Action(() => { RepeatsValueTextBox.Text = text; }));
 
                     // Four bytes go into a ushort, so only the low 16 bits (bytes 6-7) are kept.
                     ushort TachoCount = (ushort)((inputReportBuffer[7] << 0) + (inputReportBuffer[6] << 8)
                                                + (inputReportBuffer[5] << 16) + (inputReportBuffer[4] << 24));
                     text = string.Format("{0}", TachoCount);
-                    this.Dispatcher.Invoke((System.Action)(() => { TachoCountValueTextBox.Text = text; }));
+                    this.Dispatcher.Invoke(new Action(() => { TachoCountValueTextBox.Text = text; }));
 
                     ushort imageInputState = (ushort)((inputReportBuffer[29] << 0) + (inputReportBuffer[28] << 8));
                     text = (imageInputState).ToString();
-                    this.Dispatcher.Invoke((System.Action)(() => { InputMemoryBankValueTextBox.Text = text; }));
+                    this.Dispatcher.Invoke(new Action(() => { InputMemoryBankValueTextBox.Text = text; }));
                     // The output bank is shown as 1 - input bank, so a value of 0 or 1 shows the
                     // other bank.
                     text = (1 - imageInputState).ToString();
-                    this.Dispatcher.Invoke((System.Action)(() => { OutputMemoryBankValueTextBox.Text = text; }));
+                    this.Dispatcher.Invoke(new Action(() => { OutputMemoryBankValueTextBox.Text = text; }));
 
                     ImageOutputState = (ushort)((inputReportBuffer[9] << 0) + (inputReportBuffer[8] << 8));
                     // The output states are single bits: 1 idle, 2 pending, 4 running, 8 waiting.
@@ -691,7 +691,7 @@ namespace iHHSApplication
                         case 8: text = string.Format("waiting"); break;
                         default: text = string.Format("unknown"); break;
                     }
-                    this.Dispatcher.Invoke((System.Action)(() => { ImageOutputStatusValueTextBox.Text = text; }));
+                    this.Dispatcher.Invoke(new Action(() => { ImageOutputStatusValueTextBox.Text = text; }));
 
                     // Idle stops polling and brings the buttons back from saved state. Any other
                     // state keeps polling and blocks Run.
@@ -699,7 +699,7 @@ namespace iHHSApplication
                     {
                         StopAutoRefreshTimer();
 
-                        this.Dispatcher.Invoke((System.Action)(() =>
+                        this.Dispatcher.Invoke(new Action(() =>
                         {
                             RunBank0Button.IsEnabled = runEnableButton[0];
                             RunBank1Button.IsEnabled = runEnableButton[1];
@@ -713,7 +713,7 @@ namespace iHHSApplication
                     {
                         StartAutoRefreshTimer();
 
-                        this.Dispatcher.Invoke((System.Action)(() =>
+                        this.Dispatcher.Invoke(new Action(() =>
                         {
                             RunBank0Button.IsEnabled = false;
                             RunBank1Button.IsEnabled = false;
@@ -725,18 +725,18 @@ namespace iHHSApplication
                     downloadCheckSum = (ushort)((inputReportBuffer[58] << 8) + inputReportBuffer[59]);
 
                     text = string.Format("{0}_{1}_{2}", inputReportBuffer[12], inputReportBuffer[13], (inputReportBuffer[14] << 8) + inputReportBuffer[15]);
-                    this.Dispatcher.Invoke((System.Action)(() => { FpgaVersionValueTextBox.Text = text; }));
+                    this.Dispatcher.Invoke(new Action(() => { FpgaVersionValueTextBox.Text = text; }));
 
                     // Byte 50, bits 3-5.
                     text = string.Format("{0}", (inputReportBuffer[50] >> 3) & 0x7);
-                    this.Dispatcher.Invoke((System.Action)(() => { DAStateValueTextBox.Text = text; }));
+                    this.Dispatcher.Invoke(new Action(() => { DAStateValueTextBox.Text = text; }));
 
                     text = string.Format("{0}", (inputReportBuffer[52] << 8) + inputReportBuffer[53]);
-                    this.Dispatcher.Invoke((System.Action)(() => { SOICountValueTextBox.Text = text; }));
+                    this.Dispatcher.Invoke(new Action(() => { SOICountValueTextBox.Text = text; }));
 
                     numberOfUpdates++;
                     text = string.Format("{0}", numberOfUpdates);
-                    this.Dispatcher.Invoke((System.Action)(() => { StatusUpdatesValueTextBox.Text = text; }));
+                    this.Dispatcher.Invoke(new Action(() => { StatusUpdatesValueTextBox.Text = text; }));
 
                     // Update GPIO status
                     ushort gpio_state = (ushort)((inputReportBuffer[54] << 8) + inputReportBuffer[55]);

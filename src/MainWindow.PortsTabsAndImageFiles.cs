@@ -133,8 +133,8 @@ namespace iHHSApplication
                 }
                 else
                 {
-                    iHHSOutputReport[7] = (byte)0x00;
-                    iHHSOutputReport[8] = (byte)0x00;
+                    iHHSOutputReport[7] = 0x00;
+                    iHHSOutputReport[8] = 0x00;
                 }
                 WRITE_IO_REPORT = true;
             }
@@ -695,7 +695,7 @@ namespace iHHSApplication
         {
             Int64 DMABlockByteSize = (15 * 32768);
             Int64 DMABlockByteLocationInFile = (DMABlockByteSize * DMABlockNumber);
-            fileStream[bank].Position = (Int64)4096 + DMABlockByteLocationInFile;
+            fileStream[bank].Position = 4096 + DMABlockByteLocationInFile;
             return fileStream[bank].Position;
         }
 
@@ -716,7 +716,7 @@ namespace iHHSApplication
                 {
                     Int32 numberOfBytesRead = 0;
 
-                    fileStream[bank].Position = (Int64)4096 + DMABlockByteLocationInFile;
+                    fileStream[bank].Position = 4096 + DMABlockByteLocationInFile;
 
                     // Works out how many bytes are left for this block: file size minus the header
                     // minus the block's offset. The last block can be shorter than 491520 bytes. A
@@ -738,7 +738,7 @@ namespace iHHSApplication
                     // from OutputReportByteLength[0].
                     if (iHHSImageOutputReport == null)
                     {
-                        iHHSImageOutputReport = new byte[(int)OutputReportByteLength[0]];
+                        iHHSImageOutputReport = new byte[OutputReportByteLength[0]];
                         iHHSImageOutputReport[0] = 0;
                     }
                     while (TotalNumberOfBytesToMove > 0)
@@ -797,7 +797,7 @@ namespace iHHSApplication
                     BytesToDMA = TotalNumberOfBytesToMove = FileSize[bank] - 4096;
                     if (iHHSImageOutputReport == null)
                     {
-                        iHHSImageOutputReport = new byte[(int)OutputReportByteLength[0]];
+                        iHHSImageOutputReport = new byte[OutputReportByteLength[0]];
                         iHHSImageOutputReport[0] = 0;
                     }
                     // The loop stops when BytesToDMA reaches zero or below.

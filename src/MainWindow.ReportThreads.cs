@@ -260,20 +260,20 @@ namespace iHHSApplication
                         if (inputReportBuffer[0] == 0x01)		//Good - We are expecting a report response
                         {
                             byte Command = (byte)(inputReportBuffer[1] & 0x1f);
-                            ushort Device = (ushort)(inputReportBuffer[3] + ((inputReportBuffer[4]) << 8));
-                            ushort Index = (ushort)(inputReportBuffer[5] + ((inputReportBuffer[6]) << 8));
+                            ushort Length = (ushort)(inputReportBuffer[3] + ((inputReportBuffer[4]) << 8));
+                            ushort Address = (ushort)(inputReportBuffer[5] + ((inputReportBuffer[6]) << 8));
                             inputReportBuffer[0] = 0;
                             if (Command == 0)		// Read DDS Config 
                             {
-                                UpdateDDS(Index, (ushort)(Device / 4), inputReportBuffer);
+                                UpdateDDS(Address, (ushort)(Length / 4), inputReportBuffer);
                             }
                             if (Command == 3)             // Read Analog Inputs
                             {
-                                UpdateAnalogs(Index, (ushort)(Device / 2), inputReportBuffer);
+                                UpdateAnalogs(Address, (ushort)(Length / 2), inputReportBuffer);
                             }
                             if (Command == 1)				// Read the Pots
                             {
-                                UpdatePots(Index, Device, inputReportBuffer);
+                                UpdatePots(Address, Length, inputReportBuffer);
                             }
                             if (Command == 7)             // Read the MCU DAC
                             {

@@ -401,17 +401,17 @@ namespace iHHSApplication
             // The pin bits are P0 = 0x02, P1 = 0x08, P2 = 0x20 and P3 = 0x40 in byte 8, matching
             // the masks used by the per-pin handlers.
             if (P3checkBox.IsChecked == true)
-                iHHSOutputReport[8] |= (byte)0x40;
+                iHHSOutputReport[8] |= 0x40;
             if (P2checkBox.IsChecked == true)
-                iHHSOutputReport[8] |= (byte)0x20;
+                iHHSOutputReport[8] |= 0x20;
             if (P1checkBox.IsChecked == true)
-                iHHSOutputReport[8] |= (byte)0x08;
+                iHHSOutputReport[8] |= 0x08;
             if (P0checkBox.IsChecked == true)
-                iHHSOutputReport[8] |= (byte)0x02;
+                iHHSOutputReport[8] |= 0x02;
             // This assignment replaces byte 7, which was cleared above. It uses = rather than |=,
             // so only bit 0x80 is ever set in that byte.
             if (P_SelcheckBox.IsChecked == true)
-                iHHSOutputReport[7] = (byte)0x80;
+                iHHSOutputReport[7] = 0x80;
             WRITE_IO_REPORT = true;
         }
 
@@ -616,29 +616,29 @@ namespace iHHSApplication
                 // Setting BlockAutoStatusRequests here keeps automatic status requests from going
                 // out around this control report.
                 BlockAutoStatusRequests = true;
-                ushort SpecialnControl = 0;
+                ushort profileControl = 0;
                 if (dataContext.Profile_Enable)
-                    SpecialnControl |= 0x10;
+                    profileControl |= 0x10;
                 // The 0x20 bit is set when PSel is off, so its meaning is the reverse of the
                 // checkbox.
                 if (dataContext.PortE_PSel == false)
-                    SpecialnControl |= 0x20;
+                    profileControl |= 0x20;
                 // Example: profiling enabled with P0 and P2 set and PSel on gives 0x10 | 0x01 |
                 // 0x04 = 0x15, sent as byte 2 = 0x00 and byte 3 = 0x15.
                 if (dataContext.PortE_P0)
-                    SpecialnControl |= 0x0001;
+                    profileControl |= 0x0001;
                 if (dataContext.PortE_P1)
-                    SpecialnControl |= 0x0002;
+                    profileControl |= 0x0002;
                 if (dataContext.PortE_P2)
-                    SpecialnControl |= 0x0004;
+                    profileControl |= 0x0004;
                 if (dataContext.PortE_P3)
-                    SpecialnControl |= 0x0008;
+                    profileControl |= 0x0008;
                 // This uses the separate control buffer and the WRITE_CONTROL_REPORT flag, not the
                 // IO report buffer.
                 iHHSControlOutputReport[0] = 0x00;      //FWRev report ID
                 iHHSControlOutputReport[1] = 0x0b;      
-                iHHSControlOutputReport[2] = (byte)(SpecialnControl >> 8);         
-                iHHSControlOutputReport[3] = (byte)SpecialnControl;
+                iHHSControlOutputReport[2] = (byte)(profileControl >> 8);         
+                iHHSControlOutputReport[3] = (byte)profileControl;
                 iHHSControlOutputReport[4] = 0x00;     
                 iHHSControlOutputReport[5] = 0x00;      
                 iHHSControlOutputReport[6] = 0x00;      
@@ -770,11 +770,11 @@ namespace iHHSApplication
                 iHHSOutputReport[6] = 0x00;
 
                 // The MCU DAC should be a 12 bit value but uses int16_t
-                ushort tmp = (ushort)(0.5 + 4095.0 * iHHSMCUDACSlider.Value / 10);
+                ushort dacValue = (ushort)(0.5 + 4095.0 * iHHSMCUDACSlider.Value / 10);
                 
                 // The low byte goes first, then the high byte: 2048 is sent as 0x00 and then 0x08.
-                iHHSOutputReport[7] = (byte)tmp;
-                iHHSOutputReport[8] = (byte)(tmp / 256);
+                iHHSOutputReport[7] = (byte)dacValue;
+                iHHSOutputReport[8] = (byte)(dacValue / 256);
                 WRITE_IO_REPORT = true;
             }
         }

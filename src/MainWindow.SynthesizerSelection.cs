@@ -37,12 +37,12 @@ namespace iHHSApplication
 
                 iHHSControlOutputReport[0] = 0x00;
                 iHHSControlOutputReport[1] = 0x0A;
-                iHHSControlOutputReport[2] = (byte)(0x00); //MSB High (hex)
-                iHHSControlOutputReport[3] = (byte)(0x00); //LSB Low  (hex
+                iHHSControlOutputReport[2] = 0x00; //MSB High (hex)
+                iHHSControlOutputReport[3] = 0x00; //LSB Low  (hex
 
-                iHHSControlOutputReport[4] = (byte)(0x00); // Not Used
-                iHHSControlOutputReport[5] = (byte)(0x00); // Not Used
-                iHHSControlOutputReport[6] = (byte)(0x00); // Not Used
+                iHHSControlOutputReport[4] = 0x00; // Not Used
+                iHHSControlOutputReport[5] = 0x00; // Not Used
+                iHHSControlOutputReport[6] = 0x00; // Not Used
 
                 WRITE_CONTROL_REPORT = true;
 
@@ -63,12 +63,12 @@ namespace iHHSApplication
 
                 iHHSControlOutputReport[0] = 0x00;
                 iHHSControlOutputReport[1] = 0x0A;
-                iHHSControlOutputReport[2] = (byte)(0x01); //MSB High (hex)
-                iHHSControlOutputReport[3] = (byte)(0x00); //LSB Low  (hex
+                iHHSControlOutputReport[2] = 0x01; //MSB High (hex)
+                iHHSControlOutputReport[3] = 0x00; //LSB Low  (hex
 
-                iHHSControlOutputReport[4] = (byte)(0x00); // Not Used
-                iHHSControlOutputReport[5] = (byte)(0x00); // Not Used
-                iHHSControlOutputReport[6] = (byte)(0x00); // Not Used
+                iHHSControlOutputReport[4] = 0x00; // Not Used
+                iHHSControlOutputReport[5] = 0x00; // Not Used
+                iHHSControlOutputReport[6] = 0x00; // Not Used
 
                 WRITE_CONTROL_REPORT = true;
 
@@ -88,9 +88,9 @@ namespace iHHSApplication
                 iHHSControlOutputReport[2] = (byte)(iHHSBank >> 8); //MSB High (hex)
                 iHHSControlOutputReport[3] = (byte)(iHHSBank);      //LSB Low  (hex
 
-                iHHSControlOutputReport[4] = (byte)(0x00); // Not Used
-                iHHSControlOutputReport[5] = (byte)(0x00); // Not Used
-                iHHSControlOutputReport[6] = (byte)(0x00); // Not Used
+                iHHSControlOutputReport[4] = 0x00; // Not Used
+                iHHSControlOutputReport[5] = 0x00; // Not Used
+                iHHSControlOutputReport[6] = 0x00; // Not Used
 
                 WRITE_CONTROL_REPORT = true;
             }
@@ -102,10 +102,10 @@ namespace iHHSApplication
                 iHHSOutputReport[0] = 0x01; //Report ID
                 iHHSOutputReport[1] = 0xA7;
                 iHHSOutputReport[2] = (byte)MapComboBox.SelectedIndex;
-                iHHSOutputReport[3] = (byte)0x04;
-                iHHSOutputReport[4] = (byte)(0x00); // Not Used
-                iHHSOutputReport[5] = (byte)(0x00); // Not Used
-                iHHSOutputReport[6] = (byte)(0x00); // Not Used
+                iHHSOutputReport[3] = 0x04;
+                iHHSOutputReport[4] = 0x00; // Not Used
+                iHHSOutputReport[5] = 0x00; // Not Used
+                iHHSOutputReport[6] = 0x00; // Not Used
 
                 WRITE_IO_REPORT = true;
             }
@@ -132,16 +132,16 @@ namespace iHHSApplication
         {
             if (IsDoubled)
             {
-                dataContext.maxfrequencyslider.Max = (float)(dataContext.Max_Frequency_MHz * 2.0);
-                dataContext.minfrequencyslider.Max = (float)(dataContext.Max_Frequency_MHz * 2.0);
+                dataContext.maxfrequencyslider.Max = dataContext.Max_Frequency_MHz * 2.0;
+                dataContext.minfrequencyslider.Max = dataContext.Max_Frequency_MHz * 2.0;
                 if (RescaleValue)
                 {
                     dataContext.maxfrequencyslider.Val = dataContext.maxfrequencyslider.Val * 2.0;
                     dataContext.minfrequencyslider.Val = dataContext.minfrequencyslider.Val * 2.0;
                 }
 
-                dataContext.minfrequencyslider.Min = (float)(dataContext.Min_Frequency_MHz * 2.0);
-                dataContext.maxfrequencyslider.Min = (float)(dataContext.Min_Frequency_MHz * 2.0);
+                dataContext.minfrequencyslider.Min = dataContext.Min_Frequency_MHz * 2.0;
+                dataContext.maxfrequencyslider.Min = dataContext.Min_Frequency_MHz * 2.0;
 
             }
             else
