@@ -18,11 +18,11 @@ namespace iHHSApplication
         /// </summary>
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            double var;
-            // If parsing fails var stays 0, so unreadable input shows as zero; Math.Round then
+            double reading;
+            // If parsing fails reading stays 0, so unreadable input shows as zero; Math.Round then
             // rounds halves to even, 2.5 giving 2.
-            double.TryParse(values[0].ToString(), System.Globalization.NumberStyles.Any, null, out var);
-            var = Math.Round(var, 0);
+            double.TryParse(values[0].ToString(), System.Globalization.NumberStyles.Any, null, out reading);
+            reading = Math.Round(reading, 0);
 
             // values[1] must be a boxed bool, the scaling switch; anything else throws on the
             // cast. False shows the rounded raw count in hex.
@@ -32,64 +32,64 @@ namespace iHHSApplication
                 if (parameter.ToString() == "mV") //multiply by 3000 and by 3 for the voltage divider, divide by 4095
                 {
                     // VRef = 3.0 mV = ADC6=3000; VDD/3 = ADC7
-                    var = 3000 * var * 3 / 4095;
-                    return var.ToString("F1") + "mV";
+                    reading = 3000 * reading * 3 / 4095;
+                    return reading.ToString("F1") + "mV";
                 }
                 if (parameter.ToString() == "V") //multiply by 10 and by 3.3, divide by 4095
                 {
                     //VRef = 10.0 V = ADC6=3300; VDD/3 = ADC7
-                    var = 10 * var * 3.3 / 4095;
-                    return var.ToString("F2") + "V";
+                    reading = 10 * reading * 3.3 / 4095;
+                    return reading.ToString("F2") + "V";
                 }
                 if (parameter.ToString() == "%") //divide by 4095
                 {
                     //VRef = 100.0% = ADC6=4095
-                    var = 100 * var / 4095;
-                    return var.ToString("F2") + "%";
+                    reading = 100 * reading / 4095;
+                    return reading.ToString("F2") + "%";
                 }
                 if (parameter.ToString() == "9A") //multiply by 36A full-scale range
                 {
                     //VRef = 36.0 A = ADC6=4095
-                    var = 36 * var / 4095;
-                    return var.ToString("F2") + "A";
+                    reading = 36 * reading / 4095;
+                    return reading.ToString("F2") + "A";
                 }
                 if (parameter.ToString() == "6A")
                 {
                     //VRef = 5.538 A = ADC6=4095
-                    var = 5.538461538461538 * var / 4095;
-                    return var.ToString("F2") + "A";
+                    reading = 5.538461538461538 * reading / 4095;
+                    return reading.ToString("F2") + "A";
                 }
                 if (parameter.ToString() == "30V") //multiply by 30V full-scale range
                 {
                     //VRef = 30 V = ADC6=4095
-                    var = 30 * var / 4095;
-                    return var.ToString("F2") + "V";
+                    reading = 30 * reading / 4095;
+                    return reading.ToString("F2") + "V";
                 }
                 if (parameter.ToString() == "10V") //multiply by 10V full-scale range
                 {
                     //VRef = 10 V = ADC6=4095
-                    var = 10 * var / 4095;
-                    return var.ToString("F2") + "V";
+                    reading = 10 * reading / 4095;
+                    return reading.ToString("F2") + "V";
                 }
                 if (parameter.ToString() == "°") //40 mV/°C, factory trim := 20(C)=1612d @3.3VDD
                 {
                     //VRef = 60 °C = ADC4=3263  ADC6=VDD=3280
-                    var = 20 * var * 3.3 / 4095;
-                    return var.ToString("F1") + "°";
+                    reading = 20 * reading * 3.3 / 4095;
+                    return reading.ToString("F1") + "°";
                 }
                 if (parameter.ToString() == "60°")
                 {
-                    var = 60 * var / 4095;
-                    return var.ToString("F1") + "°";
+                    reading = 60 * reading / 4095;
+                    return reading.ToString("F1") + "°";
                 }
                 // An unknown unit shows the rounded count with no suffix.
-                return var.ToString("F0");
+                return reading.ToString("F0");
             }
             else
             {
                 // The cast keeps the low 16 bits and X3 pads to at least three digits: 4095 gives
                 // "FFFh", 10 gives "00Ah".
-                return ((ushort)var).ToString("X3") + "h";
+                return ((ushort)reading).ToString("X3") + "h";
             }
         }
         /// <summary>
