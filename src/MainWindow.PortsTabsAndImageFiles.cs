@@ -7,6 +7,7 @@ using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
+using DDSDeclarations;
 
 namespace iHHSApplication
 {
@@ -21,75 +22,75 @@ namespace iHHSApplication
         /// </summary>
         private void DIO0checkBox_Unchecked(object sender, RoutedEventArgs e)
         {
-            PortEcheckBox_Changed(false, 1);
+            PortEcheckBox_Changed(false, DDS.DIO0);
         }
 
         private void DIO0checkBox_Checked(object sender, RoutedEventArgs e)
         {
-            PortEcheckBox_Changed(true, 1);
+            PortEcheckBox_Changed(true, DDS.DIO0);
         }
         private void DIO1checkBox_Unchecked(object sender, RoutedEventArgs e)
         {
-            PortEcheckBox_Changed(false, 2);
+            PortEcheckBox_Changed(false, DDS.DIO1);
         }
 
         private void DIO1checkBox_Checked(object sender, RoutedEventArgs e)
         {
-            PortEcheckBox_Changed(true, 2);
+            PortEcheckBox_Changed(true, DDS.DIO1);
         }
         private void DIO2checkBox_Unchecked(object sender, RoutedEventArgs e)
         {
-            PortEcheckBox_Changed(false, 4);
+            PortEcheckBox_Changed(false, DDS.DIO2);
         }
 
         private void DIO2checkBox_Checked(object sender, RoutedEventArgs e)
         {
-            PortEcheckBox_Changed(true, 4);
+            PortEcheckBox_Changed(true, DDS.DIO2);
         }
         private void DIO3checkBox_Unchecked(object sender, RoutedEventArgs e)
         {
-            PortEcheckBox_Changed(false, 8);
+            PortEcheckBox_Changed(false, DDS.DIO3);
         }
 
         private void DIO3checkBox_Checked(object sender, RoutedEventArgs e)
         {
-            PortEcheckBox_Changed(true, 8);
+            PortEcheckBox_Changed(true, DDS.DIO3);
         }
         private void DIO4checkBox_Unchecked(object sender, RoutedEventArgs e)
         {
-            PortEcheckBox_Changed(false, 16);
+            PortEcheckBox_Changed(false, DDS.DIO4);
         }
 
         private void DIO4checkBox_Checked(object sender, RoutedEventArgs e)
         {
-            PortEcheckBox_Changed(true, 16);
+            PortEcheckBox_Changed(true, DDS.DIO4);
         }
         private void DIO5checkBox_Unchecked(object sender, RoutedEventArgs e)
         {
-            PortEcheckBox_Changed(false, 32);
+            PortEcheckBox_Changed(false, DDS.DIO5);
         }
 
         private void DIO5checkBox_Checked(object sender, RoutedEventArgs e)
         {
-            PortEcheckBox_Changed(true, 32);
+            PortEcheckBox_Changed(true, DDS.DIO5);
         }
         private void DIO6checkBox_Unchecked(object sender, RoutedEventArgs e)
         {
-            PortEcheckBox_Changed(false, 64);
+            PortEcheckBox_Changed(false, DDS.DIO6);
         }
 
         private void DIO6checkBox_Checked(object sender, RoutedEventArgs e)
         {
-            PortEcheckBox_Changed(true, 64);
+            PortEcheckBox_Changed(true, DDS.DIO6);
         }
         private void DIO7checkBox_Unchecked(object sender, RoutedEventArgs e)
         {
-            PortEcheckBox_Changed(false, 128);
+            PortEcheckBox_Changed(false, DDS.DIO7);
         }
 
         private void DIO7checkBox_Checked(object sender, RoutedEventArgs e)
         {
-            PortEcheckBox_Changed(true, 128);
+            PortEcheckBox_Changed(true, DDS.DIO7);
         }
 
         /// <summary>
@@ -142,81 +143,81 @@ namespace iHHSApplication
 
         private void iHHSGBiascheckBox_Unchecked(object sender, RoutedEventArgs e)
         {
-            PortFcheckBox_Changed(false, 0x0001);
+            PortFcheckBox_Changed(false, DDS.GBIAS_iHHS);
         }
 
         private void iHHSGBiascheckBox_Checked(object sender, RoutedEventArgs e)
         {
-            PortFcheckBox_Changed(true, 0x0001);
+            PortFcheckBox_Changed(true, DDS.GBIAS_iHHS);
         }
 
         private void ExtEncheckBox_Unchecked(object sender, RoutedEventArgs e)
         {
-            PortFcheckBox_Changed(false, 0x0002);
+            PortFcheckBox_Changed(false, DDS.EXT_EN);
         }
 
         private void ExtEncheckBox_Checked(object sender, RoutedEventArgs e)
         {
-            PortFcheckBox_Changed(true, 0x0002);
+            PortFcheckBox_Changed(true, DDS.EXT_EN);
         }
 
         private void MdMx0checkBox_Unchecked(object sender, RoutedEventArgs e)
         {
-            PortFcheckBox_Changed(false, 0x0004);
+            PortFcheckBox_Changed(false, DDS.MdMx0);
         }
 
         private void MdMx0checkBox_Checked(object sender, RoutedEventArgs e)
         {
-            PortFcheckBox_Changed(true, 0x0004);
+            PortFcheckBox_Changed(true, DDS.MdMx0);
         }
         private void MdMx1checkBox_Unchecked(object sender, RoutedEventArgs e)
         {
-            PortFcheckBox_Changed(false, 0x0800);
+            PortFcheckBox_Changed(false, DDS.MdMx1);
         }
 
         private void MdMx1checkBox_Checked(object sender, RoutedEventArgs e)
         {
-            PortFcheckBox_Changed(true, 0x0800);
+            PortFcheckBox_Changed(true, DDS.MdMx1);
         }
 
         private void ACR4checkBox_Unchecked(object sender, RoutedEventArgs e)
         {
-            PortFcheckBox_Changed(false, 0x1000);
+            PortFcheckBox_Changed(false, DDS.ACR4);
         }
 
         private void ACR4checkBox_Checked(object sender, RoutedEventArgs e)
         {
-            PortFcheckBox_Changed(true, 0x1000);
+            PortFcheckBox_Changed(true, DDS.ACR4);
         }
 
         private void ACR5checkBox_Unchecked(object sender, RoutedEventArgs e)
         {
-            PortFcheckBox_Changed(false, 0x2000);
+            PortFcheckBox_Changed(false, DDS.ACR5);
         }
 
         private void ACR5checkBox_Checked(object sender, RoutedEventArgs e)
         {
-            PortFcheckBox_Changed(true, 0x2000);
+            PortFcheckBox_Changed(true, DDS.ACR5);
         }
 
         private void ACR6checkBox_Unchecked(object sender, RoutedEventArgs e)
         {
-            PortFcheckBox_Changed(false, 0x4000);
+            PortFcheckBox_Changed(false, DDS.ACR6);
         }
 
         private void ACR6checkBox_Checked(object sender, RoutedEventArgs e)
         {
-            PortFcheckBox_Changed(true, 0x4000);
+            PortFcheckBox_Changed(true, DDS.ACR6);
         }
 
         private void ACR7checkBox_Unchecked(object sender, RoutedEventArgs e)
         {
-            PortFcheckBox_Changed(false, 0x8000);
+            PortFcheckBox_Changed(false, DDS.ACR7);
         }
 
         private void ACR7checkBox_Checked(object sender, RoutedEventArgs e)
         {
-            PortFcheckBox_Changed(true, 0x8000);
+            PortFcheckBox_Changed(true, DDS.ACR7);
         }
 
         private void ReadiHHSADCButton_Click(object sender, RoutedEventArgs e)

@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Threading;
+using DDSDeclarations;
 
 namespace iHHSApplication
 {
@@ -20,7 +21,7 @@ namespace iHHSApplication
             // Index 7 is the byte offset of the first analog sample in the frame; each sample
             // takes two bytes, so data must hold at least 7 + 2 * NumAnalogs bytes or the read
             // throws IndexOutOfRangeException.
-            ushort i = 7;
+            ushort i = DDS.DATA_0;
 
             // Post-decrement tests the old count, so the loop runs exactly NumAnalogs times and
             // does nothing when NumAnalogs is zero.
@@ -133,28 +134,28 @@ namespace iHHSApplication
         private void UpdatePortC(ushort dataValue)
         {
             // 0x0400 is bit 10; the masks below go up one bit each through 0x2000 for bit 13.
-            if ((dataValue & 0x0400) != 0) //Write PORTC 10th bit (HRP1) on HRP1checkBox
+            if ((dataValue & DDS.HRP1_iHHS) != 0) //Write PORTC 10th bit (HRP1) on HRP1checkBox
             { this.Dispatcher.Invoke(new Action(() => { HRP1checkBox.IsChecked = true; })); }
             else
             { this.Dispatcher.Invoke(new Action(() => { HRP1checkBox.IsChecked = false; })); }
 
-            if ((dataValue & 0x0800) != 0) //Write PORTC 11th bit (HRP2) on HRP2checkBox
+            if ((dataValue & DDS.HRP2_iHHS) != 0) //Write PORTC 11th bit (HRP2) on HRP2checkBox
             { this.Dispatcher.Invoke(new Action(() => { HRP2checkBox.IsChecked = true; })); }
             else
             { this.Dispatcher.Invoke(new Action(() => { HRP2checkBox.IsChecked = false; })); }
 
-            if ((dataValue & 0x1000) != 0) //Write PORTC 12th bit (HRP3) on HRP3checkBox
+            if ((dataValue & DDS.HRP3_iHHS) != 0) //Write PORTC 12th bit (HRP3) on HRP3checkBox
             { this.Dispatcher.Invoke(new Action(() => { HRP3checkBox.IsChecked = true; })); }
             else
             { this.Dispatcher.Invoke(new Action(() => { HRP3checkBox.IsChecked = false; })); }
 
-            if ((dataValue & 0x2000) != 0) //Write PORTC 13th bit (HRP4) on HRP4checkBox
+            if ((dataValue & DDS.HRP4_iHHS) != 0) //Write PORTC 13th bit (HRP4) on HRP4checkBox
             { this.Dispatcher.Invoke(new Action(() => { HRP4checkBox.IsChecked = true; })); }
             else
             { this.Dispatcher.Invoke(new Action(() => { HRP4checkBox.IsChecked = false; })); }
 
             // 0x0100 is bit 8; bit 9 is not shown.
-            if ((dataValue & 0x0100) != 0) //Write PORTC 8th bit (INT_TRI) on INT_TRIcheckBox
+            if ((dataValue & DDS.INT_TRIG) != 0) //Write PORTC 8th bit (INT_TRI) on INT_TRIcheckBox
             { this.Dispatcher.Invoke(new Action(() => { INT_TRIcheckBox.IsChecked = true; })); }
             else
             { this.Dispatcher.Invoke(new Action(() => { INT_TRIcheckBox.IsChecked = false; })); }
@@ -170,7 +171,7 @@ namespace iHHSApplication
             // A set bit gives the darker shade of the lamp's colour and a clear bit gives the
             // lighter one: DarkGreen/LightGreen here, DarkKhaki/Yellow for LED3 and GBias,
             // DarkRed/Red for LED4.
-            if ((dataValue & 0x1000) != 0) //Write PORTD 12th bit (LED1) on Led1checkBox
+            if ((dataValue & DDS.LED1) != 0) //Write PORTD 12th bit (LED1) on Led1checkBox
             {     this.Dispatcher.Invoke(new Action(() => { Led1.Fill = new SolidColorBrush(Colors.DarkGreen); }));
                   this.Dispatcher.Invoke(new Action(() => { Led1checkBox.IsChecked = true; }));
             }
@@ -180,7 +181,7 @@ namespace iHHSApplication
                   this.Dispatcher.Invoke(new Action(() => { Led1checkBox.IsChecked = false; }));
             }
 
-            if ((dataValue & 0x2000) != 0) //Write PORTD 13th bit (LED2) on Led2checkBox
+            if ((dataValue & DDS.LED2) != 0) //Write PORTD 13th bit (LED2) on Led2checkBox
             {      this.Dispatcher.Invoke(new Action(() => { Led2.Fill = new SolidColorBrush(Colors.DarkGreen); }));
                    this.Dispatcher.Invoke(new Action(() => { Led2checkBox.IsChecked = true; }));
             }
@@ -190,7 +191,7 @@ namespace iHHSApplication
                    this.Dispatcher.Invoke(new Action(() => { Led2checkBox.IsChecked = false; }));
             }
 
-            if ((dataValue & 0x4000) != 0) //Write PORTD 14th bit (LED3) on Led3checkBox
+            if ((dataValue & DDS.LED3) != 0) //Write PORTD 14th bit (LED3) on Led3checkBox
             {       this.Dispatcher.Invoke(new Action(() => { Led3.Fill = new SolidColorBrush(Colors.DarkKhaki); }));
                     this.Dispatcher.Invoke(new Action(() => { Led3checkBox.IsChecked = true; }));
             }
@@ -200,7 +201,7 @@ namespace iHHSApplication
             }
 
             // 0x8000 is the top bit of the 16-bit value.
-            if ((dataValue & 0x8000) != 0) //Write PORTD 15th bit (LED4) on Led4checkBox
+            if ((dataValue & DDS.LED4) != 0) //Write PORTD 15th bit (LED4) on Led4checkBox
             {    this.Dispatcher.Invoke(new Action(() => { Led4.Fill = new SolidColorBrush(Colors.DarkRed); }));
                  this.Dispatcher.Invoke(new Action(() => { Led4checkBox.IsChecked = true; }));
             }
@@ -210,7 +211,7 @@ namespace iHHSApplication
             }
 
             // 0x0800 is bit 11, below the four LED bits 12 to 15.
-            if ((dataValue & 0x0800) != 0) //Write PORTD 11th bit (GBiasLed) on GBiascheckBox
+            if ((dataValue & DDS.GBIAS_iSA) != 0) //Write PORTD 11th bit (GBiasLed) on GBiascheckBox
             {      this.Dispatcher.Invoke(new Action(() => { GBiasLed.Fill = new SolidColorBrush(Colors.DarkKhaki); }));
                    this.Dispatcher.Invoke(new Action(() => { GBiascheckBox.IsChecked = true; }));
             }

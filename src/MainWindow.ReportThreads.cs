@@ -14,6 +14,7 @@ using Microsoft.Win32;
 using Microsoft.Win32.SafeHandles;
 using GenericHid;
 using System.Windows.Controls;
+using DDSDeclarations;
 
 
 #if USE_SERIAL_PORT
@@ -33,57 +34,57 @@ namespace iHHSApplication
         void UpdatePortE(ushort dataValue)
         {
 
-            if ((dataValue & 0x200) != 0)
+            if ((dataValue & DDS.M_P0) != 0)
                 Dispatcher.Invoke(new Action(() => P0checkBox.IsChecked = true));
             else
                 Dispatcher.Invoke(new Action(() => P0checkBox.IsChecked = false));
 
-            if ((dataValue & 0x800) != 0)
+            if ((dataValue & DDS.M_P1) != 0)
                 Dispatcher.Invoke(new Action(() => P1checkBox.IsChecked = true));
             else
                 Dispatcher.Invoke(new Action(() => P1checkBox.IsChecked = false));
 
-            if ((dataValue & 0x2000) != 0)
+            if ((dataValue & DDS.M_P2) != 0)
                 Dispatcher.Invoke(new Action(() => P2checkBox.IsChecked = true));
             else
                 Dispatcher.Invoke(new Action(() => P2checkBox.IsChecked = false));
 
-            if ((dataValue & 0x4000) != 0)
+            if ((dataValue & DDS.M_P3) != 0)
                 Dispatcher.Invoke(new Action(() => P3checkBox.IsChecked = true));
             else
                 Dispatcher.Invoke(new Action(() => P3checkBox.IsChecked = false));
 
-            if ((dataValue & 0x80) != 0)
+            if ((dataValue & DDS.P_SEL) != 0)
                 Dispatcher.Invoke(new Action(() => P_SelcheckBox.IsChecked = true));
             else
                 Dispatcher.Invoke(new Action(() => P_SelcheckBox.IsChecked = false));
 
-            if ((dataValue & 0x20) != 0)
+            if ((dataValue & DDS.INT) != 0)
                 Dispatcher.Invoke(new Action(() => INTcheckBox.IsChecked = true));
             else
                 Dispatcher.Invoke(new Action(() => INTcheckBox.IsChecked = false));
 
-            if ((dataValue & 0x10) != 0)
+            if ((dataValue & DDS.MTL) != 0)
                 Dispatcher.Invoke(new Action(() => MTLcheckBox.IsChecked = true));
             else
                 Dispatcher.Invoke(new Action(() => MTLcheckBox.IsChecked = false));
 
-            if ((dataValue & 0x08) != 0)
+            if ((dataValue & DDS.HRP4_iSA) != 0)
                 Dispatcher.Invoke(new Action(() => HRP4_iSAcheckBox.IsChecked = true));
             else
                 Dispatcher.Invoke(new Action(() => HRP4_iSAcheckBox.IsChecked = false));
 
-            if ((dataValue & 0x04) != 0)
+            if ((dataValue & DDS.HRP3_iSA) != 0)
                 Dispatcher.Invoke(new Action(() => HRP3_iSAcheckBox.IsChecked = true));
             else
                 Dispatcher.Invoke(new Action(() => HRP3_iSAcheckBox.IsChecked = false));
 
-            if ((dataValue & 0x02) != 0)
+            if ((dataValue & DDS.HRP2_iSA) != 0)
                 Dispatcher.Invoke(new Action(() => HRP2_iSAcheckBox.IsChecked = true));
             else
                 Dispatcher.Invoke(new Action(() => HRP2_iSAcheckBox.IsChecked = false));
 
-            if ((dataValue & 0x01) != 0)
+            if ((dataValue & DDS.HRP1_iSA) != 0)
                 Dispatcher.Invoke(new Action(() => HRP1_iSAcheckBox.IsChecked = true));
             else
                 Dispatcher.Invoke(new Action(() => HRP1_iSAcheckBox.IsChecked = false));
@@ -95,43 +96,43 @@ namespace iHHSApplication
         void UpdatePortF(ushort dataValue)
         {
 
-            if ((dataValue & 0x01) != 0)
+            if ((dataValue & DDS.GBIAS_iHHS) != 0)
                 Dispatcher.Invoke(new Action(() => iHHSGBiascheckBox.IsChecked = true));
             else
                 Dispatcher.Invoke(new Action(() => iHHSGBiascheckBox.IsChecked = false));
 
-            if ((dataValue & 0x02) != 0)
+            if ((dataValue & DDS.EXT_EN) != 0)
                 Dispatcher.Invoke(new Action(() => Ext_EncheckBox.IsChecked = true));
             else
                 Dispatcher.Invoke(new Action(() => Ext_EncheckBox.IsChecked = false));
 
-            if ((dataValue & 0x04) != 0)
+            if ((dataValue & DDS.MdMx0) != 0)
                 Dispatcher.Invoke(new Action(() => MdMx0checkBox.IsChecked = true));
             else
                 Dispatcher.Invoke(new Action(() => MdMx0checkBox.IsChecked = false));
 
-            if ((dataValue & 0x0800) != 0)
+            if ((dataValue & DDS.MdMx1) != 0)
                 Dispatcher.Invoke(new Action(() => MdMx1checkBox.IsChecked = true));
             else
                 Dispatcher.Invoke(new Action(() => MdMx1checkBox.IsChecked = false));
 
 
-            if ((dataValue & 0x1000) != 0)
+            if ((dataValue & DDS.ACR4) != 0)
                 Dispatcher.Invoke(new Action(() => ACR4checkBox.IsChecked = true));
             else
                 Dispatcher.Invoke(new Action(() => ACR4checkBox.IsChecked = false));
 
-            if ((dataValue & 0x2000) != 0)
+            if ((dataValue & DDS.ACR5) != 0)
                 Dispatcher.Invoke(new Action(() => ACR5checkBox.IsChecked = true));
             else
                 Dispatcher.Invoke(new Action(() => ACR5checkBox.IsChecked = false));
 
-            if ((dataValue & 0x4000) != 0)
+            if ((dataValue & DDS.ACR6) != 0)
                 Dispatcher.Invoke(new Action(() => ACR6checkBox.IsChecked = true));
             else
                 Dispatcher.Invoke(new Action(() => ACR6checkBox.IsChecked = false));
 
-            if ((dataValue & 0x8000) != 0)
+            if ((dataValue & DDS.ACR7) != 0)
                 Dispatcher.Invoke(new Action(() => ACR7checkBox.IsChecked = true));
             else
                 Dispatcher.Invoke(new Action(() => ACR7checkBox.IsChecked = false));
@@ -142,42 +143,42 @@ namespace iHHSApplication
         void UpdatePortG(ushort dataValue)
         {
 
-            if ((dataValue & 0x01) != 0)
+            if ((dataValue & DDS.DIO0) != 0)
                 Dispatcher.Invoke(new Action(() => DIO0checkBox.IsChecked = true));
             else
                 Dispatcher.Invoke(new Action(() => DIO0checkBox.IsChecked = false));
 
-            if ((dataValue & 0x02) != 0)
+            if ((dataValue & DDS.DIO1) != 0)
                 Dispatcher.Invoke(new Action(() => DIO1checkBox.IsChecked = true));
             else
                 Dispatcher.Invoke(new Action(() => DIO1checkBox.IsChecked = false));
 
-            if ((dataValue & 0x04) != 0)
+            if ((dataValue & DDS.DIO2) != 0)
                 Dispatcher.Invoke(new Action(() => DIO2checkBox.IsChecked = true));
             else
                 Dispatcher.Invoke(new Action(() => DIO2checkBox.IsChecked = false));
 
-            if ((dataValue & 0x08) != 0)
+            if ((dataValue & DDS.DIO3) != 0)
                 Dispatcher.Invoke(new Action(() => DIO3checkBox.IsChecked = true));
             else
                 Dispatcher.Invoke(new Action(() => DIO3checkBox.IsChecked = false));
 
-            if ((dataValue & 0x010) != 0)
+            if ((dataValue & DDS.DIO4) != 0)
                 Dispatcher.Invoke(new Action(() => DIO4checkBox.IsChecked = true));
             else
                 Dispatcher.Invoke(new Action(() => DIO4checkBox.IsChecked = false));
 
-            if ((dataValue & 0x20) != 0)
+            if ((dataValue & DDS.DIO5) != 0)
                 Dispatcher.Invoke(new Action(() => DIO5checkBox.IsChecked = true));
             else
                 Dispatcher.Invoke(new Action(() => DIO5checkBox.IsChecked = false));
 
-            if ((dataValue & 0x40) != 0)
+            if ((dataValue & DDS.DIO6) != 0)
                 Dispatcher.Invoke(new Action(() => DIO6checkBox.IsChecked = true));
             else
                 Dispatcher.Invoke(new Action(() => DIO6checkBox.IsChecked = false));
 
-            if ((dataValue & 0x0080) != 0)
+            if ((dataValue & DDS.DIO7) != 0)
                 Dispatcher.Invoke(new Action(() => DIO7checkBox.IsChecked = true));
             else
                 Dispatcher.Invoke(new Action(() => DIO7checkBox.IsChecked = false));
@@ -188,28 +189,28 @@ namespace iHHSApplication
 #region IO
         void UpdatePots(ushort Wiper, ushort NumWipers, byte[] data)
         {
-            ushort DataIndex = 7;
+            ushort DataIndex = DDS.DATA_0;
 
             // One data byte per wiper, for NumWipers wipers from Wiper on.
-            for (; Wiper <= 3 && NumWipers > 0; Wiper++, NumWipers--)
+            for (; Wiper <= DDS.WIPER3 && NumWipers > 0; Wiper++, NumWipers--)
             {
                 ushort dataValue = data[DataIndex++];
 
                 switch (Wiper)
                 {
-                    case 0:
+                    case DDS.WIPER0:
                         Dispatcher.Invoke(new Action(() => DACWiper0Slider.Value = dataValue));
                         Dispatcher.Invoke(new Action(() => iHHSDACWiper0Slider.Value = (float)(100 * dataValue / 255f)));
                         break;
-                    case 1:
+                    case DDS.WIPER1:
                         Dispatcher.Invoke(new Action(() => DACWiper1Slider.Value = dataValue));
                         Dispatcher.Invoke(new Action(() => iHHSDACWiper1Slider.Value = (float)(100 * dataValue / 255f)));
                         break;
-                    case 2:
+                    case DDS.WIPER2:
                         Dispatcher.Invoke(new Action(() => DACWiper2Slider.Value = dataValue));
                         Dispatcher.Invoke(new Action(() => iHHSDACWiper2Slider.Value = (float)(2f + 1.2f * dataValue / 255f)));
                         break;
-                    case 3:
+                    case DDS.WIPER3:
                         Dispatcher.Invoke(new Action(() => DACWiper3Slider.Value = dataValue));
                         Dispatcher.Invoke(new Action(() => iHHSDACWiper3Slider.Value = (float)(100 * dataValue / 255f)));
                         break;
@@ -225,7 +226,7 @@ namespace iHHSApplication
         {
             switch (DAC)
             {
-                case 0:
+                case DDS.DAC0:
                     Dispatcher.Invoke(new Action(() => iHHSMCUDACSlider.Value = 10f * dataValue / 4095d));
                     break;
                 default: break;
@@ -259,50 +260,50 @@ namespace iHHSApplication
                     {
                         if (inputReportBuffer[0] == 0x01)		//Good - We are expecting a report response
                         {
-                            byte Command = (byte)(inputReportBuffer[1] & 0x1f);
-                            ushort Length = (ushort)(inputReportBuffer[3] + ((inputReportBuffer[4]) << 8));
-                            ushort Address = (ushort)(inputReportBuffer[5] + ((inputReportBuffer[6]) << 8));
+                            byte Command = (byte)(inputReportBuffer[DDS.HEADER] & DDS.DEVICE_BITS);
+                            ushort Length = (ushort)(inputReportBuffer[DDS.LENGTH_LOW] + ((inputReportBuffer[DDS.LENGTH_HI]) << 8));
+                            ushort Address = (ushort)(inputReportBuffer[DDS.ADDR_LOW] + ((inputReportBuffer[DDS.ADDR_HI]) << 8));
                             inputReportBuffer[0] = 0;
-                            if (Command == 0)		// Read DDS Config 
+                            if (Command == DDS.DEVICE_AD9959)		// Read DDS Config 
                             {
                                 UpdateDDS(Address, (ushort)(Length / 4), inputReportBuffer);
                             }
-                            if (Command == 3)             // Read Analog Inputs
+                            if (Command == DDS.DEVICE_ANALOGS)             // Read Analog Inputs
                             {
                                 UpdateAnalogs(Address, (ushort)(Length / 2), inputReportBuffer);
                             }
-                            if (Command == 1)				// Read the Pots
+                            if (Command == DDS.DEVICE_AD5252)				// Read the Pots
                             {
                                 UpdatePots(Address, Length, inputReportBuffer);
                             }
-                            if (Command == 7)             // Read the MCU DAC
+                            if (Command == DDS.DEVICE_MCU_DAC)             // Read the MCU DAC
                             {
-                                ushort dataValue = (ushort)(inputReportBuffer[7] + ((inputReportBuffer[8]) << 8));
-                                UpdateMcuDac(0, dataValue);
+                                ushort dataValue = (ushort)(inputReportBuffer[DDS.DATA_0] + ((inputReportBuffer[DDS.DATA_1]) << 8));
+                                UpdateMcuDac(DDS.DAC0, dataValue);
                             }
-                            if (Command == 6)
+                            if (Command == DDS.DEVICE_PORT_C)
                             {
-                                ushort dataValue = (ushort)(inputReportBuffer[7] + ((inputReportBuffer[8]) << 8));
+                                ushort dataValue = (ushort)(inputReportBuffer[DDS.DATA_0] + ((inputReportBuffer[DDS.DATA_1]) << 8));
                                 UpdatePortC(dataValue);
                             }
-                            if (Command == 4)
+                            if (Command == DDS.DEVICE_PORT_D)
                             {
-                                ushort dataValue = (ushort)(inputReportBuffer[7] + ((inputReportBuffer[8]) << 8));
+                                ushort dataValue = (ushort)(inputReportBuffer[DDS.DATA_0] + ((inputReportBuffer[DDS.DATA_1]) << 8));
                                 UpdatePortD(dataValue);
                             }
-                            if (Command == 5)
+                            if (Command == DDS.DEVICE_PORT_E)
                             {
-                                ushort dataValue = (ushort)(inputReportBuffer[7] + ((inputReportBuffer[8]) << 8));
+                                ushort dataValue = (ushort)(inputReportBuffer[DDS.DATA_0] + ((inputReportBuffer[DDS.DATA_1]) << 8));
                                 UpdatePortE(dataValue);
                             }
-                            if (Command == 4)
+                            if (Command == DDS.DEVICE_PORT_F)
                             {
-                                ushort dataValue = (ushort)(inputReportBuffer[7] + ((inputReportBuffer[8]) << 8));
+                                ushort dataValue = (ushort)(inputReportBuffer[DDS.DATA_0] + ((inputReportBuffer[DDS.DATA_1]) << 8));
                                 UpdatePortF(dataValue);
                             }
-                            if (Command == 5)
+                            if (Command == DDS.DEVICE_PORT_G)
                             {
-                                ushort dataValue = (ushort)(inputReportBuffer[7] + ((inputReportBuffer[8]) << 8));
+                                ushort dataValue = (ushort)(inputReportBuffer[DDS.DATA_0] + ((inputReportBuffer[DDS.DATA_1]) << 8));
                                 UpdatePortG(dataValue);
                             }
                         }
@@ -357,7 +358,7 @@ namespace iHHSApplication
                         if (OutputReportByteLength[2] > 0)
                         {
                             success = MyHid.SendOutputReportViaInterruptTransfer(IO_writeHandle, iHHSOutputReport);
-                            if ((success) && ((iHHSOutputReport[1] & 0x80) != 0))
+                            if ((success) && ((iHHSOutputReport[DDS.HEADER] & DDS.READ_READ_FLAG) != 0))
                             {
                                 USBResponsesExpected++;
                             }

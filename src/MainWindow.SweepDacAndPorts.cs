@@ -5,6 +5,7 @@ using Microsoft.Win32;
 using System.Xml.Serialization;
 using System.Windows.Controls;
 using System.Xml.Schema;
+using DDSDeclarations;
 
 
 namespace iHHSApplication
@@ -956,12 +957,12 @@ namespace iHHSApplication
         private void INT_TRIcheckBox_Unchecked(object sender, RoutedEventArgs e)
         {
             // INT_TRI is bit 8 of port C, so it lands in the high byte.
-            PortCcheckBox_Changed(false, 0x0100);
+            PortCcheckBox_Changed(false, DDS.INT_TRIG);
         }
 
         private void INT_TRIcheckBox_Checked(object sender, RoutedEventArgs e)
         {
-            PortCcheckBox_Changed(true, 0x0100);
+            PortCcheckBox_Changed(true, DDS.INT_TRIG);
         }
 
         private void ReadPortGButton_Click(object sender, RoutedEventArgs e)
