@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Threading;
 using System.Globalization;
+using DDSDeclarations;
 
 namespace iHHSApplication
 {
@@ -49,23 +50,23 @@ namespace iHHSApplication
                     iHHSOutputReport[0] = 0x1;
                     iHHSOutputReport[1] = 160;   // Read DDS Command
                     iHHSOutputReport[2] = 0;     // not used
-                    iHHSOutputReport[3] = 88;    // Address Low
-                    iHHSOutputReport[4] = 0;     // Address High
-                    iHHSOutputReport[5] = 3;     // Count Low (dummy byte for Channel select)
+                    iHHSOutputReport[3] = 88;    // Length Low: the 22 channel registers, 4 bytes each
+                    iHHSOutputReport[4] = 0;     // Length High
+                    iHHSOutputReport[5] = DDS.Reg_CFR; // Address Low; Address High selects the channel
                     // A channel outside 0-3 leaves byte 6 unchanged from its previous contents.
                     switch (channel)
                     {
                         case 0:
-                            iHHSOutputReport[6] = 0x10; // Channel 0
+                            iHHSOutputReport[6] = DDS.CSR_CHANNEL0_ENABLE; // Channel 0
                             break;
                         case 1:
-                            iHHSOutputReport[6] = 0x20; // Channel 1
+                            iHHSOutputReport[6] = DDS.CSR_CHANNEL1_ENABLE; // Channel 1
                             break;
                         case 2:
-                            iHHSOutputReport[6] = 0x40; // Channel 2
+                            iHHSOutputReport[6] = DDS.CSR_CHANNEL2_ENABLE; // Channel 2
                             break;
                         case 3:
-                            iHHSOutputReport[6] = 0x80; // Channel 3
+                            iHHSOutputReport[6] = DDS.CSR_CHANNEL3_ENABLE; // Channel 3
                             break;
                     }
                     WRITE_IO_REPORT = true;
@@ -81,10 +82,10 @@ namespace iHHSApplication
                     iHHSOutputReport[0] = 0x1;
                     iHHSOutputReport[1] = 160;   // Read DDS Command
                     iHHSOutputReport[2] = 0;     // not used
-                    iHHSOutputReport[3] = 12;    // Address Low. For Read ChanControl Address, Load = 0, Read = 1, ChanA,B,C0,D = 8;
-                    iHHSOutputReport[4] = 0;     // Address High.  For Read ChanControl Address
-                    iHHSOutputReport[5] = 0;     // Count Low  For Read ChanControl
-                    iHHSOutputReport[6] = 0;     // DummyByte for Read operation
+                    iHHSOutputReport[3] = 12;    // Length Low: the 3 control registers, 4 bytes each
+                    iHHSOutputReport[4] = 0;     // Length High
+                    iHHSOutputReport[5] = DDS.Reg_CSR; // Address Low
+                    iHHSOutputReport[6] = 0;     // Address High: no channel
                     WRITE_IO_REPORT = true;
                 }
         }
@@ -112,10 +113,10 @@ namespace iHHSApplication
                     else
                         iHHSOutputReport[1] = 32;   // DDS Config
                     iHHSOutputReport[2] = map;      // MapId
-                    iHHSOutputReport[3] = 8;        // Address Low for DDS Control Registers
-                    iHHSOutputReport[4] = 0;        // Address High
-                    iHHSOutputReport[5] = 1;        // Count Low
-                    iHHSOutputReport[6] = 0;        // Count High
+                    iHHSOutputReport[3] = 8;        // Length Low: FR1 and FR2, 4 bytes each
+                    iHHSOutputReport[4] = 0;        // Length High
+                    iHHSOutputReport[5] = DDS.Reg_FR1; // Address Low
+                    iHHSOutputReport[6] = 0;        // Address High
                     uint val = dataContext.ControlRegisters.FR1_Reg;
                     iHHSOutputReport[7] = (byte)(val & 0xFF);
                     iHHSOutputReport[8] = (byte)((val >> 8) & 0xFF);
@@ -161,7 +162,7 @@ namespace iHHSApplication
                     else
                         iHHSOutputReport[1] = 32;   // DDS Config
                     iHHSOutputReport[2] = map;      // MapId
-                    int address = 3;
+                    int address = DDS.Reg_CFR;
                     int count = 0;
                     if (!partTwo)
                     {
@@ -173,7 +174,7 @@ namespace iHHSApplication
                     {
                         count = 8;
                         iHHSOutputReport[3] = (byte)(count * 4); // Count Low
-                        address = 17;
+                        address = DDS.Reg_CW8;
                     }
                     iHHSOutputReport[4] = 0;        // Count High
                     iHHSOutputReport[5] = (byte)address;// Address Low
@@ -183,20 +184,20 @@ namespace iHHSApplication
                     switch (channel)
                     {
                         case 0:
-                            iHHSOutputReport[6] = 0x10; // Channel 0
+                            iHHSOutputReport[6] = DDS.CSR_CHANNEL0_ENABLE; // Channel 0
                             break;
                         case 1:
-                            iHHSOutputReport[6] = 0x20; // Channel 1
+                            iHHSOutputReport[6] = DDS.CSR_CHANNEL1_ENABLE; // Channel 1
                             break;
                         case 2:
-                            iHHSOutputReport[6] = 0x40; // Channel 2
+                            iHHSOutputReport[6] = DDS.CSR_CHANNEL2_ENABLE; // Channel 2
                             break;
                         case 3:
-                            iHHSOutputReport[6] = 0x80; // Channel 3
+                            iHHSOutputReport[6] = DDS.CSR_CHANNEL3_ENABLE; // Channel 3
                             break;
                     }
 
-                    int index = 7;
+                    int index = DDS.DATA_0;
                     uint registerValue;
                     DDS_Channel_Registers registers =
                                             dataContext.DDSChannels[channel].Channel_Registers;
@@ -210,70 +211,70 @@ namespace iHHSApplication
                             default:
                                 registerValue = 0;
                                 break;
-                            case 3:
+                            case DDS.Reg_CFR:
                                 registerValue = registers.CFR_Reg;
                                 break;
-                            case 4:
+                            case DDS.Reg_CFTW0:
                                 registerValue = registers.CFTW0_Reg;
                                 break;
-                            case 5:
+                            case DDS.Reg_CPOW0:
                                 registerValue = registers.CPOW0_Reg;
                                 break;
-                            case 6:
+                            case DDS.Reg_ACR:
                                 registerValue = registers.ACR_Reg;
                                 break;
-                            case 7:
+                            case DDS.Reg_LSRR:
                                 registerValue = registers.LSRR_Reg;
                                 break;
-                            case 8:
+                            case DDS.Reg_RDW:
                                 registerValue = registers.RDW_Reg;
                                 break;
-                            case 9:
+                            case DDS.Reg_FDW:
                                 registerValue = registers.FDW_Reg;
                                 break;
-                            case 10:
+                            case DDS.Reg_CW1:
                                 registerValue = registers.CW1_Reg;
                                 break;
-                            case 11:
+                            case DDS.Reg_CW2:
                                 registerValue = registers.CW2_Reg;
                                 break;
-                            case 12:
+                            case DDS.Reg_CW3:
                                 registerValue = registers.CW3_Reg;
                                 break;
-                            case 13:
+                            case DDS.Reg_CW4:
                                 registerValue = registers.CW4_Reg;
                                 break;
-                            case 14:
+                            case DDS.Reg_CW5:
                                 registerValue = registers.CW5_Reg;
                                 break;
-                            case 15:
+                            case DDS.Reg_CW6:
                                 registerValue = registers.CW6_Reg;
                                 break;
-                            case 16:
+                            case DDS.Reg_CW7:
                                 registerValue = registers.CW7_Reg;
                                 break;
-                            case 17:
+                            case DDS.Reg_CW8:
                                 registerValue = registers.CW8_Reg;
                                 break;
-                            case 18:
+                            case DDS.Reg_CW9:
                                 registerValue = registers.CW9_Reg;
                                 break;
-                            case 19:
+                            case DDS.Reg_CW10:
                                 registerValue = registers.CW10_Reg;
                                 break;
-                            case 20:
+                            case DDS.Reg_CW11:
                                 registerValue = registers.CW11_Reg;
                                 break;
-                            case 21:
+                            case DDS.Reg_CW12:
                                 registerValue = registers.CW12_Reg;
                                 break;
-                            case 22:
+                            case DDS.Reg_CW13:
                                 registerValue = registers.CW13_Reg;
                                 break;
-                            case 23:
+                            case DDS.Reg_CW14:
                                 registerValue = registers.CW14_Reg;
                                 break;
-                            case 24:
+                            case DDS.Reg_CW15:
                                 registerValue = registers.CW15_Reg;
                                 break;
 

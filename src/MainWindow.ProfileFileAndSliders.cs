@@ -11,6 +11,7 @@ using System.Xml;
 using System.Xml.Schema;
 using System.IO;
 using System.Runtime.Serialization;
+using DDSDeclarations;
 
 namespace iHHSApplication
 {
@@ -269,7 +270,7 @@ namespace iHHSApplication
                     // order has no effect.
                     iHHSOutputReport[2] = 0;	    // u8 HID_Request.Zero0 (0x00)
                     iHHSOutputReport[1] = 0x20;	    // u8 HID_Request.Type
-                    Int32 dataOffset = 7;
+                    Int32 dataOffset = DDS.DATA_0;
 
                     UInt32 data = 0;
 
@@ -290,7 +291,7 @@ namespace iHHSApplication
 
                         dataContext.DDSChannels[channel].Channel_Registers.CFTW0_Reg = data;
 
-                        iHHSOutputReport[5] = 0x04;     // Frequency command
+                        iHHSOutputReport[5] = DDS.Reg_CFTW0;     // Frequency command
                     }
                     else if (sliderNumber == Channel.SliderEnum.AmplitudeSlider)
                     {
@@ -313,7 +314,7 @@ namespace iHHSApplication
 
                         dataContext.DDSChannels[channel].Channel_Registers.ACR_Reg = data;
 
-                        iHHSOutputReport[5] = 0x06;     // Amp command
+                        iHHSOutputReport[5] = DDS.Reg_ACR;     // Amp command
                     }
                     else if (sliderNumber == Channel.SliderEnum.PhaseSlider)
                     {
@@ -330,7 +331,7 @@ namespace iHHSApplication
                         dataContext.DDSChannels[channel].Channel_Registers.CPOW0_Reg = phaseOffset;
 
                         data = phaseOffset;
-                        iHHSOutputReport[5] = 0x05;     // Phase command
+                        iHHSOutputReport[5] = DDS.Reg_CPOW0;     // Phase command
                     }
                     else if ( (sliderNumber >= Channel.SliderEnum.CW1) &
                              (sliderNumber <= Channel.SliderEnum.CW15))
@@ -369,69 +370,69 @@ namespace iHHSApplication
 
                         // Holds the command byte. CW1..CW15 map in order to 0x0A..0x18, so the
                         // enum order of CW1..CW15 must stay contiguous for the range test above.
-                        UInt32 registerAddress = 0x0A;
+                        UInt32 registerAddress = DDS.Reg_CW1;
 
                         switch (sliderNumber)
                         {
                             case Channel.SliderEnum.CW1:
                                 dataContext.DDSChannels[channel].Channel_Registers.CW1_Reg = data;
-                                registerAddress = 0x0A;
+                                registerAddress = DDS.Reg_CW1;
                                 break;
                             case Channel.SliderEnum.CW2:
                                 dataContext.DDSChannels[channel].Channel_Registers.CW2_Reg = data;
-                                registerAddress = 0x0B;
+                                registerAddress = DDS.Reg_CW2;
                                 break;
                             case Channel.SliderEnum.CW3:
-                                registerAddress = 0x0C;
+                                registerAddress = DDS.Reg_CW3;
                                 dataContext.DDSChannels[channel].Channel_Registers.CW3_Reg = data;
                                 break;
                             case Channel.SliderEnum.CW4:
                                 dataContext.DDSChannels[channel].Channel_Registers.CW4_Reg = data;
-                                registerAddress = 0x0D;
+                                registerAddress = DDS.Reg_CW4;
                                 break;
                             case Channel.SliderEnum.CW5:
                                 dataContext.DDSChannels[channel].Channel_Registers.CW5_Reg = data;
-                                registerAddress = 0x0E;
+                                registerAddress = DDS.Reg_CW5;
                                 break;
                             case Channel.SliderEnum.CW6:
                                 dataContext.DDSChannels[channel].Channel_Registers.CW6_Reg = data;
-                                registerAddress = 0x0F;
+                                registerAddress = DDS.Reg_CW6;
                                 break;
                             case Channel.SliderEnum.CW7:
                                 dataContext.DDSChannels[channel].Channel_Registers.CW7_Reg = data;
-                                registerAddress = 0x10;
+                                registerAddress = DDS.Reg_CW7;
                                 break;
                             case Channel.SliderEnum.CW8:
                                 dataContext.DDSChannels[channel].Channel_Registers.CW8_Reg = data;
-                                registerAddress = 0x11;
+                                registerAddress = DDS.Reg_CW8;
                                 break;
                             case Channel.SliderEnum.CW9:
                                 dataContext.DDSChannels[channel].Channel_Registers.CW9_Reg = data;
-                                registerAddress = 0x12;
+                                registerAddress = DDS.Reg_CW9;
                                 break;
                             case Channel.SliderEnum.CW10:
                                 dataContext.DDSChannels[channel].Channel_Registers.CW10_Reg = data;
-                                registerAddress = 0x13;
+                                registerAddress = DDS.Reg_CW10;
                                 break;
                             case Channel.SliderEnum.CW11:
                                 dataContext.DDSChannels[channel].Channel_Registers.CW11_Reg = data;
-                                registerAddress = 0x14;
+                                registerAddress = DDS.Reg_CW11;
                                 break;
                             case Channel.SliderEnum.CW12:
                                 dataContext.DDSChannels[channel].Channel_Registers.CW12_Reg = data;
-                                registerAddress = 0x15;
+                                registerAddress = DDS.Reg_CW12;
                                 break;
                             case Channel.SliderEnum.CW13:
                                 dataContext.DDSChannels[channel].Channel_Registers.CW13_Reg = data;
-                                registerAddress = 0x16;
+                                registerAddress = DDS.Reg_CW13;
                                 break;
                             case Channel.SliderEnum.CW14:
                                 dataContext.DDSChannels[channel].Channel_Registers.CW14_Reg = data;
-                                registerAddress = 0x17;
+                                registerAddress = DDS.Reg_CW14;
                                 break;
                             case Channel.SliderEnum.CW15:
                                 dataContext.DDSChannels[channel].Channel_Registers.CW15_Reg = data;
-                                registerAddress = 0x18;
+                                registerAddress = DDS.Reg_CW15;
                                 break;
                         }
 
@@ -444,7 +445,7 @@ namespace iHHSApplication
                         // truncate anything outside 0..255.
                         data = dataContext.DDSChannels[channel].Channel_Registers.LSRR_Reg = (UInt16)(((Byte)value << 8) + (Byte)dataContext.Channels[channel].Sliders[18].Val);
 
-                        iHHSOutputReport[5] = 0x07;     // SRR command
+                        iHHSOutputReport[5] = DDS.Reg_LSRR;     // SRR command
                     }
                     else if (sliderNumber == Channel.SliderEnum.RSRR)
                     {
@@ -452,7 +453,7 @@ namespace iHHSApplication
                         // so either slider change resends both halves together.
                         data = dataContext.DDSChannels[channel].Channel_Registers.LSRR_Reg = (UInt16)(((Byte)dataContext.Channels[channel].Sliders[19].Val << 8) + (Byte)value);
 
-                        iHHSOutputReport[5] = 0x07;     // SRR command
+                        iHHSOutputReport[5] = DDS.Reg_LSRR;     // SRR command
                     }
 
                     // Byte 6 is a channel bit mask, 0x10 << channel. When the reference output is
@@ -461,31 +462,31 @@ namespace iHHSApplication
                     switch (channel)
                     {
                         case 0:
-                            iHHSOutputReport[6] = 0x10;     // Channel 0
+                            iHHSOutputReport[6] = DDS.CSR_CHANNEL0_ENABLE;     // Channel 0
                             break;
                         case 1:
                             // 0x30 addresses channels 0 and 1 together when channel 0 is channel
                             // 1's reference.
                             if (dataContext.ReferenceOutputEnabled && !isPhaseOffset && (dataContext.Channels[1].associatedReferenceChannel == 0))
-                                iHHSOutputReport[6] = 0x30;     // Channel 1
+                                iHHSOutputReport[6] = DDS.CSR_CHANNEL0_ENABLE | DDS.CSR_CHANNEL1_ENABLE;     // Channel 1
                             else
-                                iHHSOutputReport[6] = 0x20;     // Channel 1
+                                iHHSOutputReport[6] = DDS.CSR_CHANNEL1_ENABLE;     // Channel 1
                             break;
                         case 2:
                             if (dataContext.ReferenceOutputEnabled && !isPhaseOffset)
                             {
-                                iHHSOutputReport[6] = 0x40;     // Channel 2
+                                iHHSOutputReport[6] = DDS.CSR_CHANNEL2_ENABLE;     // Channel 2
 
                                 if (dataContext.Channels[2].associatedReferenceChannel == 1)
-                                    iHHSOutputReport[6] |= 0x20;
+                                    iHHSOutputReport[6] |= DDS.CSR_CHANNEL1_ENABLE;
                                 else if (dataContext.Channels[2].associatedReferenceChannel == 3)
-                                    iHHSOutputReport[6] |= 0x80;
+                                    iHHSOutputReport[6] |= DDS.CSR_CHANNEL3_ENABLE;
                             }
                             else
-                                iHHSOutputReport[6] = 0x40;     // Channel 2
+                                iHHSOutputReport[6] = DDS.CSR_CHANNEL2_ENABLE;     // Channel 2
                             break;
                         case 3:
-                            iHHSOutputReport[6] = 0x80;     // Channel 3
+                            iHHSOutputReport[6] = DDS.CSR_CHANNEL3_ENABLE;     // Channel 3
                             break;
                     }
 

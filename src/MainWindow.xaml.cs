@@ -12,6 +12,7 @@ using System.ComponentModel;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Timers;
+using DDSDeclarations;
 
 namespace iHHSApplication
 {
@@ -654,7 +655,6 @@ namespace iHHSApplication
                                 }));
         }
 
-        const int REG_SEARCH_CHAR_OFFSET = 7;
         /// <summary>
         /// Decodes a register read-back packet into the data context. Addresses 0-2 are the shared
         /// control registers, and 3-24 are per-channel registers of the channel chosen by the
@@ -678,13 +678,13 @@ namespace iHHSApplication
             // The checks run from the highest bit down and each one overwrites the last, so the
             // lowest set bit among 0x10..0x80 wins. Example: selection 0x30 gives channel 0, not
             // 1. With none of these bits set, channel stays 0.
-            if ((selection&0x80) != 0)
+            if ((selection&DDS.CSR_CHANNEL3_ENABLE) != 0)
                 channel = 3;
-            if ((selection&0x40) != 0)
+            if ((selection&DDS.CSR_CHANNEL2_ENABLE) != 0)
                 channel = 2;
-            if ((selection&0x20) != 0)
+            if ((selection&DDS.CSR_CHANNEL1_ENABLE) != 0)
                 channel = 1;
-            if ((selection&0x10) != 0)
+            if ((selection&DDS.CSR_CHANNEL0_ENABLE) != 0)
                 channel = 0;
 
             // The tab is switched through the dispatcher because this method can run off the UI
@@ -695,7 +695,7 @@ namespace iHHSApplication
             }));
             
             // This isn't really needed for the control register data, but we got it so might as well.
-            for (ushort i = REG_SEARCH_CHAR_OFFSET; length > 0; length--)
+            for (ushort i = DDS.DATA_0; length > 0; length--)
             {
                 // Each register value is four bytes, little-endian, starting at offset 7 of the
                 // report. Example: bytes 0x78 0x56 0x34 0x12 give 0x12345678. The report must hold
@@ -707,80 +707,80 @@ namespace iHHSApplication
                 // store nothing.
                 switch(address++)
                 {
-                    case 0:
+                    case DDS.Reg_CSR:
                         this.dataContext.ControlRegisters.CSR_Reg = dataValue;
                         this.Dispatcher.Invoke(new Action(() => { this.CSRtextBox.Text = dataValue.ToString("X2"); }));
                         break;
-                    case 1:
+                    case DDS.Reg_FR1:
                         this.dataContext.ControlRegisters.FR1_Reg = dataValue;
                         break;
-                    case 2:
+                    case DDS.Reg_FR2:
                         this.dataContext.ControlRegisters.FR2_Reg = dataValue;
                         break;
-                    case 3:
+                    case DDS.Reg_CFR:
                         this.dataContext.DDSChannels[channel].Channel_Registers.CFR_Reg = dataValue;
                         break;
-                    case 4:
+                    case DDS.Reg_CFTW0:
                         this.dataContext.DDSChannels[channel].Channel_Registers.CFTW0_Reg = dataValue;
                         break;
-                    case 5:
+                    case DDS.Reg_CPOW0:
                         this.dataContext.DDSChannels[channel].Channel_Registers.CPOW0_Reg = dataValue;
                         break;
-                    case 6:
+                    case DDS.Reg_ACR:
                         this.dataContext.DDSChannels[channel].Channel_Registers.ACR_Reg = dataValue;
                         break;
-                    case 7:
+                    case DDS.Reg_LSRR:
                         this.dataContext.DDSChannels[channel].Channel_Registers.LSRR_Reg = dataValue;
                         break;
-                    case 8:
+                    case DDS.Reg_RDW:
                         this.dataContext.DDSChannels[channel].Channel_Registers.RDW_Reg = dataValue;
                         break;
-                    case 9:
+                    case DDS.Reg_FDW:
                         this.dataContext.DDSChannels[channel].Channel_Registers.FDW_Reg = dataValue;
                         break;
-                    case 10:
+                    case DDS.Reg_CW1:
                         this.dataContext.DDSChannels[channel].Channel_Registers.CW1_Reg = dataValue;
                         break;
-                    case 11:
+                    case DDS.Reg_CW2:
                         this.dataContext.DDSChannels[channel].Channel_Registers.CW2_Reg = dataValue;
                         break;
-                    case 12:
+                    case DDS.Reg_CW3:
                         this.dataContext.DDSChannels[channel].Channel_Registers.CW3_Reg = dataValue;
                         break;
-                    case 13:
+                    case DDS.Reg_CW4:
                         this.dataContext.DDSChannels[channel].Channel_Registers.CW4_Reg = dataValue;
                         break;
-                    case 14:
+                    case DDS.Reg_CW5:
                         this.dataContext.DDSChannels[channel].Channel_Registers.CW5_Reg = dataValue;
                         break;
-                    case 15:
+                    case DDS.Reg_CW6:
                         this.dataContext.DDSChannels[channel].Channel_Registers.CW6_Reg = dataValue;
                         break;
-                    case 16:
+                    case DDS.Reg_CW7:
                         this.dataContext.DDSChannels[channel].Channel_Registers.CW7_Reg = dataValue;
                         break;
-                    case 17:
+                    case DDS.Reg_CW8:
                         this.dataContext.DDSChannels[channel].Channel_Registers.CW8_Reg = dataValue;
                         break;
-                    case 18:
+                    case DDS.Reg_CW9:
                         this.dataContext.DDSChannels[channel].Channel_Registers.CW9_Reg = dataValue;
                         break;
-                    case 19:
+                    case DDS.Reg_CW10:
                         this.dataContext.DDSChannels[channel].Channel_Registers.CW10_Reg = dataValue;
                         break;
-                    case 20:
+                    case DDS.Reg_CW11:
                         this.dataContext.DDSChannels[channel].Channel_Registers.CW11_Reg = dataValue;
                         break;
-                    case 21:
+                    case DDS.Reg_CW12:
                         this.dataContext.DDSChannels[channel].Channel_Registers.CW12_Reg = dataValue;
                         break;
-                    case 22:
+                    case DDS.Reg_CW13:
                         this.dataContext.DDSChannels[channel].Channel_Registers.CW13_Reg = dataValue;
                         break;
-                    case 23:
+                    case DDS.Reg_CW14:
                         this.dataContext.DDSChannels[channel].Channel_Registers.CW14_Reg = dataValue;
                         break;
-                    case 24:
+                    case DDS.Reg_CW15:
                         this.dataContext.DDSChannels[channel].Channel_Registers.CW15_Reg = dataValue;
                         break;
 
