@@ -29,7 +29,7 @@ namespace iHHSApplication
         private const int iHHSControlInputStatus_MessageOK = DDS.IS_OK;
         // The image file's header, 4 x 1024 bytes, and the DMA block of PositionToDMABlock.
         private const long IMAGE_OFFSET0 = 4096;
-        private const long UHHS_IMAGE_LENGTH = 4096;
+        private const long IMAGE_HEADER_LENGTH = 4096;
         private const long USBTRANSFER_LENGTH_15 = DDS.MAX_DMA_KB_TRANSFER_SIZE * 1024;
         private const long iHHSIMAGE_BUFFER_LENGTH = DDS.MAX_DMA_KB_TRANSFER_SIZE * 1024;
 
@@ -61,8 +61,9 @@ namespace iHHSApplication
                 case iHHSControlInputReport_ReplyMessageACK:
 
                     // Byte 1 of the last staged output report is the request code, so after
-                    // request 10 is acknowledged the status auto-refresh starts again.
-                    if (iHHSControlOutputReport[1] == 10)
+                    // a select-and-start request is acknowledged the status auto-refresh
+                    // starts again.
+                    if (iHHSControlOutputReport[1] == DDS.SELECT_BANK_AND_START)
                     {
                         StartAutoRefreshTimer();
                     }
@@ -112,7 +113,7 @@ namespace iHHSApplication
                                     // whatever position the last transfer left behind.
                                     fileStream[DownloadBankSelector].Position = 0;
                                     // BytesToDMA and TotalNumberOfBytesToMove are both set here,
-                                    // but the header loop below is bounded by UHHS_IMAGE_LENGTH
+                                    // but the header loop below is bounded by IMAGE_HEADER_LENGTH
                                     // instead.
                                     BytesToDMA = TotalNumberOfBytesToMove = FileSize[DownloadBankSelector] - IMAGE_OFFSET0;
                                     bytesToMove = (int)TotalNumberOfBytesToMove;
@@ -139,9 +140,9 @@ namespace iHHSApplication
                                         {
 
                                             // This loop sends report-sized chunks until
-                                            // UHHS_IMAGE_LENGTH bytes are used up. A read of 0
+                                            // IMAGE_HEADER_LENGTH bytes are used up. A read of 0
                                             // bytes leaves fileBytesRead unchanged.
-                                            fileBytesRead = (int)UHHS_IMAGE_LENGTH;
+                                            fileBytesRead = (int)IMAGE_HEADER_LENGTH;
                                             while (fileBytesRead > 0)
                                             {
                                                 bytesRead = fileStream[DownloadBankSelector].Read(iHHSImageOutputReport, 1, iHHSImageOutputReport.Length - 1);
@@ -497,8 +498,7 @@ namespace iHHSApplication
                             // After the header, DMABlock goes from -1 to 0, the first image block.
                             DMABlock++;
 
-                            // This uses the fixed 4096, not IMAGE_OFFSET0, for the header size.
-                            BytesToDMA = TotalNumberOfBytesToMove = FileSize[DownloadBankSelector] - 4096;
+                            BytesToDMA = TotalNumberOfBytesToMove = FileSize[DownloadBankSelector] - IMAGE_OFFSET0;
                             bytesToMove = (int)TotalNumberOfBytesToMove;
                             number_of_64Bytes = (UInt32)((bytesToMove + 1024 - 1) / 1024);
                             if (TotalNumberOfBytesToMove > USBTRANSFER_LENGTH_15)
@@ -565,7 +565,7 @@ namespace iHHSApplication
                             }
                             // The start of the next block within the image, in bytes.
                             Int64 pos = iHHSIMAGE_BUFFER_LENGTH * DMABlock;
-                            Int64 remain = FileSize[DownloadBankSelector] - 4096;
+                            Int64 remain = FileSize[DownloadBankSelector] - IMAGE_OFFSET0;
 
                             remain -= pos;
 
@@ -685,17 +685,17 @@ namespace iHHSApplication
                     // Any other value shows "unknown".
                     switch (ImageOutputState)
                     {
-                        case 1: text = string.Format("idle"); break;
-                        case 2: text = string.Format("pending"); break;
-                        case 4: text = string.Format("running"); break;
-                        case 8: text = string.Format("waiting"); break;
-                        default: text = string.Format("unknown"); break;
+                        case DDS.OUTPUT_STATE_IS_IDLE: text = "idle"; break;
+                        case DDS.OUTPUT_STATE_IS_PENDING: text = "pending"; break;
+                        case DDS.OUTPUT_STATE_IS_RUN: text = "running"; break;
+                        case DDS.OUTPUT_STATE_IS_WAITING: text = "waiting"; break;
+                        default: text = "unknown"; break;
                     }
                     this.Dispatcher.Invoke(new Action(() => { ImageOutputStatusValueTextBox.Text = text; }));
 
                     // Idle stops polling and brings the buttons back from saved state. Any other
                     // state keeps polling and blocks Run.
-                    if (ImageOutputState == 1)
+                    if (ImageOutputState == DDS.OUTPUT_STATE_IS_IDLE)
                     {
                         StopAutoRefreshTimer();
 
@@ -860,7 +860,7 @@ namespace iHHSApplication
             if (dataContext.iHHSDeviceDetected == true)
             {
                 iHHSControlOutputReport[0] = iHHSControlReportID;
-                iHHSControlOutputReport[1] = 6;
+                iHHSControlOutputReport[1] = DDS.REQUEST_IMAGE_STATUS;
                 iHHSControlOutputReport[2] = (byte)((numberOfUpdates >> 8) & 0xFF);
                 iHHSControlOutputReport[3] = (byte)(numberOfUpdates & 0xFF);
                 iHHSControlOutputReport[4] = 0;             

@@ -648,7 +648,7 @@ namespace iHHSApplication
                     {
                         // A lower bound of 4096 guarantees data exists past the header, so size
                         // minus 4096 is positive in the checksum code.
-                        if ((FileSize[bank] <= 4294967295) && (FileSize[bank] > 4096))
+                        if ((FileSize[bank] <= UInt32.MaxValue) && (FileSize[bank] > IMAGE_OFFSET0))
                         {
                             BinaryReader checkFile;
                             checkFile = new BinaryReader(fileStream[bank]);
@@ -694,9 +694,9 @@ namespace iHHSApplication
         /// </summary>
         private Int64 PositionToDMABlock(int bank, int DMABlockNumber)
         {
-            Int64 DMABlockByteSize = (15 * 32768);
+            Int64 DMABlockByteSize = iHHSIMAGE_BUFFER_LENGTH;
             Int64 DMABlockByteLocationInFile = (DMABlockByteSize * DMABlockNumber);
-            fileStream[bank].Position = 4096 + DMABlockByteLocationInFile;
+            fileStream[bank].Position = IMAGE_OFFSET0 + DMABlockByteLocationInFile;
             return fileStream[bank].Position;
         }
 
@@ -707,7 +707,7 @@ namespace iHHSApplication
         /// </summary>
         private UInt16 CalculateFileDMABlockCheckSum(int bank, int DMABlockNumber)
         {
-            Int64 DMABlockByteSize = (15 * 32768);
+            Int64 DMABlockByteSize = iHHSIMAGE_BUFFER_LENGTH;
             Int64 DMABlockByteLocationInFile = (DMABlockByteSize * DMABlockNumber);
 
             UInt16 calculatedFileChecksum = 0;
@@ -717,13 +717,13 @@ namespace iHHSApplication
                 {
                     Int32 numberOfBytesRead = 0;
 
-                    fileStream[bank].Position = 4096 + DMABlockByteLocationInFile;
+                    fileStream[bank].Position = IMAGE_OFFSET0 + DMABlockByteLocationInFile;
 
                     // Works out how many bytes are left for this block: file size minus the header
                     // minus the block's offset. The last block can be shorter than 491520 bytes. A
                     // block number past the end clamps to zero, so no bytes are read and the
                     // checksum stays 0.
-                    Int64 TotalNumberOfBytesToMove = FileSize[bank] - 4096;
+                    Int64 TotalNumberOfBytesToMove = FileSize[bank] - IMAGE_OFFSET0;
                     TotalNumberOfBytesToMove = TotalNumberOfBytesToMove - DMABlockByteLocationInFile;
                     if (TotalNumberOfBytesToMove < 0)
                     {
@@ -740,7 +740,7 @@ namespace iHHSApplication
                     if (iHHSImageOutputReport == null)
                     {
                         iHHSImageOutputReport = new byte[OutputReportByteLength[0]];
-                        iHHSImageOutputReport[0] = 0;
+                        iHHSImageOutputReport[0] = iHHSImageReportID;
                     }
                     while (TotalNumberOfBytesToMove > 0)
                     {
@@ -794,12 +794,12 @@ namespace iHHSApplication
                     Int32 numberOfBytesRead = 0;
                     // The checksum starts after the header, so the header bytes are never part of
                     // the sum.
-                    fileStream[bank].Position = 4096;
-                    BytesToDMA = TotalNumberOfBytesToMove = FileSize[bank] - 4096;
+                    fileStream[bank].Position = IMAGE_OFFSET0;
+                    BytesToDMA = TotalNumberOfBytesToMove = FileSize[bank] - IMAGE_OFFSET0;
                     if (iHHSImageOutputReport == null)
                     {
                         iHHSImageOutputReport = new byte[OutputReportByteLength[0]];
-                        iHHSImageOutputReport[0] = 0;
+                        iHHSImageOutputReport[0] = iHHSImageReportID;
                     }
                     // The loop stops when BytesToDMA reaches zero or below.
                     // TotalNumberOfBytesToMove is counted down alongside it.

@@ -636,8 +636,8 @@ namespace iHHSApplication
                     profileControl |= 0x0008;
                 // This uses the separate control buffer and the WRITE_CONTROL_REPORT flag, not the
                 // IO report buffer.
-                iHHSControlOutputReport[0] = 0x00;      //FWRev report ID
-                iHHSControlOutputReport[1] = 0x0b;      
+                iHHSControlOutputReport[0] = iHHSControlReportID;
+                iHHSControlOutputReport[1] = DDS.PROFILE_PIN_CONTROL;
                 iHHSControlOutputReport[2] = (byte)(profileControl >> 8);         
                 iHHSControlOutputReport[3] = (byte)profileControl;
                 iHHSControlOutputReport[4] = 0x00;     

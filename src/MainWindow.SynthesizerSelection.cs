@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Threading;
 using System.Windows;
 using System.Windows.Controls;
+using DDSDeclarations;
 
 using System.Xml.Serialization;
 
@@ -35,8 +36,8 @@ namespace iHHSApplication
 
                 DownloadBankSelector = 1; //For switch statment use later..  
 
-                iHHSControlOutputReport[0] = 0x00;
-                iHHSControlOutputReport[1] = 0x0A;
+                iHHSControlOutputReport[0] = iHHSControlReportID;
+                iHHSControlOutputReport[1] = DDS.SELECT_BANK_AND_START;
                 iHHSControlOutputReport[2] = 0x00; //MSB High (hex)
                 iHHSControlOutputReport[3] = 0x00; //LSB Low  (hex
 
@@ -61,8 +62,8 @@ namespace iHHSApplication
 
                 DownloadBankSelector = 0; //For switch statment use later..
 
-                iHHSControlOutputReport[0] = 0x00;
-                iHHSControlOutputReport[1] = 0x0A;
+                iHHSControlOutputReport[0] = iHHSControlReportID;
+                iHHSControlOutputReport[1] = DDS.SELECT_BANK_AND_START;
                 iHHSControlOutputReport[2] = 0x01; //MSB High (hex)
                 iHHSControlOutputReport[3] = 0x00; //LSB Low  (hex
 
@@ -83,8 +84,8 @@ namespace iHHSApplication
             {
                 BlockAutoStatusRequests = true;
 
-                iHHSControlOutputReport[0] = 0x00;
-                iHHSControlOutputReport[1] = 0x07;
+                iHHSControlOutputReport[0] = iHHSControlReportID;
+                iHHSControlOutputReport[1] = DDS.SEND_OUTPUT_CONTROL;
                 iHHSControlOutputReport[2] = (byte)(iHHSBank >> 8); //MSB High (hex)
                 iHHSControlOutputReport[3] = (byte)(iHHSBank);      //LSB Low  (hex
 
