@@ -19,7 +19,7 @@ namespace iHHSApplication
         /// </summary>
         /// <param name="Initialise"></param>
         /// <returns></returns>
-        private bool FR1ComboBox_SelectionChanged(bool Initialise) // Called when the modulation level combo box is changed.
+        private bool UpdateFR1ComboBoxes(bool Initialise) // Called when the modulation level combo box is changed.
             {
             // RampComboBox is the first control checked because the XAML loader can raise
             // SelectionChanged before later-named controls exist. The ramp list must hold at least
@@ -826,7 +826,7 @@ namespace iHHSApplication
             {
             // Passing true rewrites channel selections from availability. Any manual channel
             // choice is replaced whenever the modulation level changes.
-            FR1ComboBox_SelectionChanged(true);
+            UpdateFR1ComboBoxes(true);
             }
 
 
@@ -839,7 +839,7 @@ namespace iHHSApplication
             {
             // This handler also fires when the method above sets RampComboBox.SelectedIndex, which
             // makes the nested call described at the ramp switch.
-            FR1ComboBox_SelectionChanged(true);
+            UpdateFR1ComboBoxes(true);
             }
         }
     }

@@ -23,7 +23,7 @@ namespace iHHSApplication
         /// <param name="e">Event that has occurred</param>
         private void ProfilePinChannelAssignmentsComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            FR1ComboBox_SelectionChanged(true);
+            UpdateFR1ComboBoxes(true);
         }
 
         /// <summary>

@@ -532,7 +532,7 @@ namespace iHHSApplication
         private void SynthesizerComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             RefreshSynthesizerSelection(true);
-            FR1ComboBox_SelectionChanged(true);
+            UpdateFR1ComboBoxes(true);
         }
 
         private void PopulateSynthesizerComboBox()

@@ -554,7 +554,7 @@ namespace iHHSApplication
 
             // Initialize the combo boxes for the DDS channel properties -- this needs to happen once
             if (!this.CombosUpdated)
-                this.CombosUpdated = this.FR1ComboBox_SelectionChanged(true);
+                this.CombosUpdated = this.UpdateFR1ComboBoxes(true);
 
             // While an IO report write is still pending, neither the send sequence nor the read
             // sequence advances. Both resume on a later tick.
