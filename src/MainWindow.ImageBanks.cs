@@ -42,7 +42,7 @@ namespace iHHSApplication
         private void HandleControlMessage(byte[] inputReportBuffer)
         {
             bool success;
-            UInt32 number_of_64Bytes;
+            UInt32 number_of_KBytes;
             int bytesRead = 0;
             int bytesToMove;
             string text;
@@ -88,9 +88,9 @@ namespace iHHSApplication
                                 iHHSControlOutputReport[2] = iHHSControlOutputReport_USBDownloadHeader;
                                 iHHSControlOutputReport[3] = 0;
                                 iHHSControlOutputReport[4] = 0;
-                                number_of_64Bytes = 4;
-                                iHHSControlOutputReport[5] = (byte)((number_of_64Bytes >> 8) & 0xFF);
-                                iHHSControlOutputReport[6] = (byte)(number_of_64Bytes & 0xFF);
+                                number_of_KBytes = 4;
+                                iHHSControlOutputReport[5] = (byte)((number_of_KBytes >> 8) & 0xFF);
+                                iHHSControlOutputReport[6] = (byte)(number_of_KBytes & 0xFF);
                                 // usbBytesMoved is cleared before the header moves, so the count
                                 // starts from this transfer.
                                 usbBytesMoved = 0;
@@ -119,7 +119,7 @@ namespace iHHSApplication
                                     bytesToMove = (int)TotalNumberOfBytesToMove;
                                     // The count rounds up to whole 1024-byte units. For example,
                                     // 2500 bytes gives (2500 + 1023) / 1024 = 3.
-                                    number_of_64Bytes = (UInt32)((bytesToMove + 1024 - 1) / 1024);
+                                    number_of_KBytes = (UInt32)((bytesToMove + 1024 - 1) / 1024);
 
                                     // The image report buffer is made once and then reused. Byte 0
                                     // keeps the report ID, and payload goes into bytes
@@ -402,25 +402,25 @@ namespace iHHSApplication
                                                 // Bytes 3-4 give the next start position, the bytes
                                                 // moved so far in 1024-byte units rounded up. For
                                                 // example, 15360 bytes gives 15.
-                                                number_of_64Bytes = (UInt32)((usbBytesMoved + 1024 - 1) / 1024);
+                                                number_of_KBytes = (UInt32)((usbBytesMoved + 1024 - 1) / 1024);
 
-                                                iHHSControlOutputReport[3] = (byte)((number_of_64Bytes >> 8) & 0xFF);
-                                                iHHSControlOutputReport[4] = (byte)(number_of_64Bytes & 0xFF);
+                                                iHHSControlOutputReport[3] = (byte)((number_of_KBytes >> 8) & 0xFF);
+                                                iHHSControlOutputReport[4] = (byte)(number_of_KBytes & 0xFF);
 
                                                 BytesToDMA = TotalNumberOfBytesToMove;
-                                                number_of_64Bytes = (UInt32)((BytesToDMA + 1024 - 1) / 1024);
+                                                number_of_KBytes = (UInt32)((BytesToDMA + 1024 - 1) / 1024);
 
                                                 // Each chunk is capped at USBTRANSFER_LENGTH_15,
                                                 // rounded down to whole units, so BytesToDMA is
                                                 // always a multiple of 1024 once capped.
                                                 if (TotalNumberOfBytesToMove > USBTRANSFER_LENGTH_15)
                                                 {
-                                                    number_of_64Bytes = (UInt32)((USBTRANSFER_LENGTH_15) / 1024);
-                                                    BytesToDMA = number_of_64Bytes * 1024;
+                                                    number_of_KBytes = (UInt32)((USBTRANSFER_LENGTH_15) / 1024);
+                                                    BytesToDMA = number_of_KBytes * 1024;
                                                 }
 
-                                                iHHSControlOutputReport[5] = (byte)((number_of_64Bytes >> 8) & 0xFF);
-                                                iHHSControlOutputReport[6] = (byte)(number_of_64Bytes & 0xFF);
+                                                iHHSControlOutputReport[5] = (byte)((number_of_KBytes >> 8) & 0xFF);
+                                                iHHSControlOutputReport[6] = (byte)(number_of_KBytes & 0xFF);
 
 
                                                 WRITE_CONTROL_REPORT = true;
@@ -500,11 +500,11 @@ namespace iHHSApplication
 
                             BytesToDMA = TotalNumberOfBytesToMove = FileSize[DownloadBankSelector] - IMAGE_OFFSET0;
                             bytesToMove = (int)TotalNumberOfBytesToMove;
-                            number_of_64Bytes = (UInt32)((bytesToMove + 1024 - 1) / 1024);
+                            number_of_KBytes = (UInt32)((bytesToMove + 1024 - 1) / 1024);
                             if (TotalNumberOfBytesToMove > USBTRANSFER_LENGTH_15)
                             {
-                                number_of_64Bytes = (UInt32)((USBTRANSFER_LENGTH_15) / 1024);
-                                BytesToDMA = number_of_64Bytes * 1024;
+                                number_of_KBytes = (UInt32)((USBTRANSFER_LENGTH_15) / 1024);
+                                BytesToDMA = number_of_KBytes * 1024;
                             }
 
                             usbBytesMoved = 0;
@@ -521,8 +521,8 @@ namespace iHHSApplication
 
                                 usbState = usbStateEnum.stateDownloadImage;
 
-                                iHHSControlOutputReport[5] = (byte)((number_of_64Bytes >> 8) & 0xFF);
-                                iHHSControlOutputReport[6] = (byte)(number_of_64Bytes & 0xFF);
+                                iHHSControlOutputReport[5] = (byte)((number_of_KBytes >> 8) & 0xFF);
+                                iHHSControlOutputReport[6] = (byte)(number_of_KBytes & 0xFF);
 
 
                                 WRITE_CONTROL_REPORT = true;
@@ -572,7 +572,7 @@ namespace iHHSApplication
                             // Past the end, the count is zero and the transfer stops.
                             if (remain < 0)
                             {
-                                BytesToDMA = number_of_64Bytes = 0;
+                                BytesToDMA = number_of_KBytes = 0;
                                 remain = 0;
                             }
                             else if (remain > iHHSIMAGE_BUFFER_LENGTH)
@@ -580,19 +580,19 @@ namespace iHHSApplication
 
                                 // More than a block left means a full USBTRANSFER_LENGTH_15 chunk.
                                 // Otherwise the rest is rounded up to whole 1024-byte units.
-                                number_of_64Bytes = (UInt32)((USBTRANSFER_LENGTH_15) / 1024);
-                                BytesToDMA = number_of_64Bytes * 1024;
+                                number_of_KBytes = (UInt32)((USBTRANSFER_LENGTH_15) / 1024);
+                                BytesToDMA = number_of_KBytes * 1024;
                             }
                             else
                             {
-                                number_of_64Bytes = (UInt32)((remain + 1024 - 1) / 1024);
+                                number_of_KBytes = (UInt32)((remain + 1024 - 1) / 1024);
                                 BytesToDMA = remain;
                             }
 
 
 
 
-                            if (number_of_64Bytes > 0)
+                            if (number_of_KBytes > 0)
                             {
                                 //Order matters...
                                 iHHSControlOutputReport[0] = iHHSControlReportID;
@@ -605,8 +605,8 @@ namespace iHHSApplication
                                 iHHSControlOutputReport[3] = (byte)((pos >> 8) & 0xFF);
                                 iHHSControlOutputReport[4] = (byte)(pos & 0xFF);
 
-                                iHHSControlOutputReport[5] = (byte)((number_of_64Bytes >> 8) & 0xFF);
-                                iHHSControlOutputReport[6] = (byte)(number_of_64Bytes & 0xFF);
+                                iHHSControlOutputReport[5] = (byte)((number_of_KBytes >> 8) & 0xFF);
+                                iHHSControlOutputReport[6] = (byte)(number_of_KBytes & 0xFF);
 
 
                                 WRITE_CONTROL_REPORT = true;
@@ -834,15 +834,15 @@ namespace iHHSApplication
                     // The first chunk starts at unit 0 and is capped at USBTRANSFER_LENGTH_15 like
                     // later chunks.
                     BytesToDMA = TotalNumberOfBytesToMove = FileSize[bank] - IMAGE_OFFSET0;
-                    UInt32 number_of_64Bytes = (UInt32)((TotalNumberOfBytesToMove + 1024 - 1) / 1024);
+                    UInt32 number_of_KBytes = (UInt32)((TotalNumberOfBytesToMove + 1024 - 1) / 1024);
                     if (TotalNumberOfBytesToMove > USBTRANSFER_LENGTH_15)
                     {
-                        number_of_64Bytes = (UInt32)((USBTRANSFER_LENGTH_15) / 1024);
-                        BytesToDMA = number_of_64Bytes * 1024;
+                        number_of_KBytes = (UInt32)((USBTRANSFER_LENGTH_15) / 1024);
+                        BytesToDMA = number_of_KBytes * 1024;
                     }
 
-                    iHHSControlOutputReport[5] = (byte)((number_of_64Bytes >> 8) & 0xFF);
-                    iHHSControlOutputReport[6] = (byte)(number_of_64Bytes & 0xFF);
+                    iHHSControlOutputReport[5] = (byte)((number_of_KBytes >> 8) & 0xFF);
+                    iHHSControlOutputReport[6] = (byte)(number_of_KBytes & 0xFF);
 
                     usbBytesMoved = 0;
                     usbState = usbStateEnum.stateUploadImage;

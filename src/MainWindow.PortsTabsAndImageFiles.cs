@@ -650,18 +650,12 @@ namespace iHHSApplication
                         // minus 4096 is positive in the checksum code.
                         if ((FileSize[bank] <= UInt32.MaxValue) && (FileSize[bank] > IMAGE_OFFSET0))
                         {
-                            BinaryReader checkFile;
-                            checkFile = new BinaryReader(fileStream[bank]);
+                            BinaryReader checkFile = new BinaryReader(fileStream[bank]);
                             try
                             {
-                                Byte[] fileType;
-                                fileType = new Byte[8];
-                                fileType = checkFile.ReadBytes(8);
-                                string headerOk;
-                                headerOk = System.Text.Encoding.ASCII.GetString(fileType);
-                                Byte[] firmwareType;
-                                firmwareType = new Byte[2];
-                                firmwareType = checkFile.ReadBytes(2);
+                                Byte[] fileType = checkFile.ReadBytes(8);
+                                string headerOk = System.Text.Encoding.ASCII.GetString(fileType);
+                                Byte[] firmwareType = checkFile.ReadBytes(2);
 
                                 // If the file is shorter than 10 bytes, ReadBytes returns fewer
                                 // bytes. The header comparison or the index then fails, and the

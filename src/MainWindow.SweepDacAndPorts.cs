@@ -419,7 +419,7 @@ namespace iHHSApplication
         private void ReadPortEButton_Click(object sender, RoutedEventArgs e)
         {
             iHHSOutputReport[0] = 0x01;      //FWRev report ID
-            iHHSOutputReport[1] = 0xa5;      //get wiper 
+            iHHSOutputReport[1] = 0xa5;      //read port E
             iHHSOutputReport[3] = 0x02;      //request length in 32 bits
             iHHSOutputReport[4] = 0x00;
             iHHSOutputReport[5] = 0x00;
@@ -667,7 +667,7 @@ namespace iHHSApplication
         private void ReadPortDButton_Click(object sender, RoutedEventArgs e)
         {
             iHHSOutputReport[0] = 0x01;      //FWRev report ID
-            iHHSOutputReport[1] = 0xa4;      //get wiper 
+            iHHSOutputReport[1] = 0xa4;      //read port D
             iHHSOutputReport[3] = 0x02;      //request length in 32 bits
             iHHSOutputReport[4] = 0x00;
             iHHSOutputReport[5] = 0x00;
@@ -919,7 +919,7 @@ namespace iHHSApplication
         private void ReadPortCButton_Click(object sender, RoutedEventArgs e)
         {
             iHHSOutputReport[0] = 0x01;      //FWRev report ID
-            iHHSOutputReport[1] = 0xa6;      //get wiper 
+            iHHSOutputReport[1] = 0xa6;      //read port C
             iHHSOutputReport[3] = 0x02;      //request length in 32 bits
             iHHSOutputReport[4] = 0x00;
             iHHSOutputReport[5] = 0x00;
@@ -968,7 +968,7 @@ namespace iHHSApplication
         private void ReadPortGButton_Click(object sender, RoutedEventArgs e)
         {
             iHHSOutputReport[0] = 0x01;      //FWRev report ID
-            iHHSOutputReport[1] = 0xa5;      //get wiper 
+            iHHSOutputReport[1] = 0xa5;      //read port G
             iHHSOutputReport[3] = 0x02;      //request length in 32 bits
             iHHSOutputReport[4] = 0x00;
             iHHSOutputReport[5] = 0x00;

@@ -204,7 +204,7 @@ namespace iHHSApplication
             bool hidHandleOpened = false;
             Int32 NumberOfBuffers = 200;
             String Report = "";
-            Boolean result = new Boolean();
+            Boolean result = false;
 
             try
             {
@@ -251,7 +251,7 @@ namespace iHHSApplication
                                         this.hidUsage = MyHid.GetHidUsage(MyHid.Capabilities);
                                         String myWrittenHidName = null;
                                         if (MyHid.GetIndexedString(hidHandle, 5, ref myWrittenHidName, NumberOfBuffers))
-                                            Report = myWrittenHidName.ToString();
+                                            Report = myWrittenHidName;
 
                                         // A composite device carries its interface number as "&mi_xx" in the path
                                         Int32 interfaceNumber = -1;
@@ -270,7 +270,7 @@ namespace iHHSApplication
                                                 String myReadHidName = null;
                                                 if (MyHid.GetProductString(hidHandle, ref myReadHidName, NumberOfBuffers))
                                                 {
-                                                    Report = Report + " " + myReadHidName.ToString();
+                                                    Report = Report + " " + myReadHidName;
                                                     switch (interfaceNumber)
                                                     {
                                                         case 0:     // Image interface
