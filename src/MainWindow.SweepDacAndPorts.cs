@@ -393,9 +393,9 @@ namespace iHHSApplication
             iHHSOutputReport[3] = 0x02;
             iHHSOutputReport[4] = 0x00;
             // Bytes 5 and 6 form a mask, apparently of which bits of the port the write affects;
-            // 0x6a in byte 6 is the union of the P0 to P3 bits used in byte 8.
-            iHHSOutputReport[5] = 0x80;
-            iHHSOutputReport[6] = 0x6a;
+            // its high byte is the union of the P0 to P3 bits used in byte 8.
+            iHHSOutputReport[5] = DDS.PORT_E_MASK & 0xFF;
+            iHHSOutputReport[6] = DDS.PORT_E_MASK >> 8;
 
             iHHSOutputReport[7] = 0x00;
             iHHSOutputReport[8] = 0x00;
@@ -683,12 +683,9 @@ namespace iHHSApplication
             iHHSOutputReport[2] = (byte)MapComboBox.SelectedIndex;
             iHHSOutputReport[3] = 0x02;
             iHHSOutputReport[4] = 0x00;
-            iHHSOutputReport[5] = 0x00;
-            iHHSOutputReport[6] = 0x00;
-            // These assignments overwrite bytes 5 and 6 from the lines above, leaving the mask
-            // 0x0c in byte 5 and 0xf8 in byte 6.
-            iHHSOutputReport[5] = 0x0c;
-            iHHSOutputReport[6] = 0xf8;
+            // Bytes 5 and 6 hold the mask of the port D bits this write may change.
+            iHHSOutputReport[5] = DDS.PORT_D_MASK & 0xFF;
+            iHHSOutputReport[6] = DDS.PORT_D_MASK >> 8;
 
             iHHSOutputReport[7] = 0x00;
 
@@ -731,8 +728,6 @@ namespace iHHSApplication
             iHHSOutputReport[3] = 0x02;
             iHHSOutputReport[4] = 0x00;
             iHHSOutputReport[5] = 0x00;
-            iHHSOutputReport[6] = 0x00;
-            iHHSOutputReport[5] = 0x00;
             iHHSOutputReport[6] = 0x08;
             iHHSOutputReport[7] = 0x00;
             // The only difference between inhibit and enable is byte 8: 0x08 here and 0x00 in the
@@ -749,8 +744,6 @@ namespace iHHSApplication
             iHHSOutputReport[2] = (byte)MapComboBox.SelectedIndex;
             iHHSOutputReport[3] = 0x02;
             iHHSOutputReport[4] = 0x00;
-            iHHSOutputReport[5] = 0x00;
-            iHHSOutputReport[6] = 0x00;
             iHHSOutputReport[5] = 0x00;
             iHHSOutputReport[6] = 0x08;
             iHHSOutputReport[7] = 0x00;
