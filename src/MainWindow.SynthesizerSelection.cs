@@ -78,7 +78,7 @@ namespace iHHSApplication
         }
         private void StopOutputButton_Click(object sender, RoutedEventArgs e)
         {
-            UInt16 iHHSBank = 2;
+            UInt16 outputControl = DDS.OP_CONTROL_STOP_IMMEDIATE;
 
             if (this.dataContext.iHHSDeviceDetected)
             {
@@ -86,8 +86,8 @@ namespace iHHSApplication
 
                 iHHSControlOutputReport[0] = iHHSControlReportID;
                 iHHSControlOutputReport[1] = DDS.SEND_OUTPUT_CONTROL;
-                iHHSControlOutputReport[2] = (byte)(iHHSBank >> 8); //MSB High (hex)
-                iHHSControlOutputReport[3] = (byte)(iHHSBank);      //LSB Low  (hex
+                iHHSControlOutputReport[2] = (byte)(outputControl >> 8); //MSB High (hex)
+                iHHSControlOutputReport[3] = (byte)(outputControl);      //LSB Low  (hex
 
                 iHHSControlOutputReport[4] = 0x00; // Not Used
                 iHHSControlOutputReport[5] = 0x00; // Not Used
